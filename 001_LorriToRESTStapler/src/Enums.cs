@@ -1,0 +1,33 @@
+namespace LorriTo.REST.Stapler {
+    /// <summary>
+    /// What types of objects do we have here, staples, unknown, or other
+    /// </summary>
+    public enum ObjectType {
+        /// <summary>
+        /// Unknown Object Type
+        /// </summary>
+        None,
+        /// <summary>
+        /// Contains jobs to be processed
+        /// </summary>
+        Staple
+    }
+
+    /// <summary>
+    /// What types of actions can we do here...
+    /// </summary>
+    public enum ActionType {
+        /// <summary>
+        /// Add A New StapleObject
+        /// </summary>
+        Add,
+        /// <summary>
+        /// Delete This Thing
+        /// </summary>
+        Delete,
+        /// <summary>
+        /// Copy Another StapleObject to this object
+        /// </summary>
+        Copy
+    }
+}

@@ -1,0 +1,9 @@
+using Microsoft.Practices.Unity;
+
+namespace LorriTo.Accomplice
+{
+    public interface IUnityRegistration
+    {
+        void Register(IUnityContainer container);
+    }
+}

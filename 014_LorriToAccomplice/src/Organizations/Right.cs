@@ -1,0 +1,55 @@
+using System.Runtime.Serialization;
+
+namespace LorriTo.Accomplice.Organizations
+{
+    [DataContract]
+    public enum Right
+    {
+        [EnumMember]
+        Admin_Owner,
+        [EnumMember]
+        Admin_ModifyRight,
+        [EnumMember]
+        Admin_Operator,
+        [EnumMember]
+        Admin_EditDialogs,
+        [EnumMember]
+        Admin_MigrationAdministration,
+        [EnumMember]
+        General_Store,
+        [EnumMember]
+        General_Append,
+        [EnumMember]
+        General_Search,
+        [EnumMember]
+        General_Edit,
+        [EnumMember]
+        General_DisplayDocument,
+        [EnumMember]
+        General_EditDocuments,
+        [EnumMember]
+        General_DeleteDocuments,
+        [EnumMember]
+        General_Export,
+        [EnumMember]
+        General_AppendToReadOnly,
+        [EnumMember]
+        General_ChangeToReadOnly,
+        [EnumMember]
+        General_Checkout,
+        [EnumMember]
+        General_AddEntries,
+        [EnumMember]
+        Annotation_New,
+        [EnumMember]
+        Annotation_Delete,
+        [EnumMember]
+        Annotation_All,
+        [EnumMember]
+        Annotation_Hide,
+        [EnumMember]
+        Annotation_Stamp_New,
+        [EnumMember]
+        Annotation_Stamp_Hide
+    }
+}

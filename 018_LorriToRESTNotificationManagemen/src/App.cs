@@ -1,0 +1,9 @@
+namespace LorriTo.REST.NotificationManagement
+{
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
+    public partial class App
+    {
+    }
+}
