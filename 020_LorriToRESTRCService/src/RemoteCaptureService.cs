@@ -15,6 +15,7 @@ using System.ServiceProcess;
 using System.Threading;
 using System.Timers;
 using CGLibs.Serialization.Convertor;
+using SchedulerObject;
 using Timer = System.Timers.Timer;
 
 namespace LorriTo.REST.RC.Service

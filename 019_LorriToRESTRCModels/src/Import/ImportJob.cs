@@ -16,6 +16,7 @@ using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
+using SchedulerObject;
 
 namespace LorriTo.REST.RC.Models.Import
 {

@@ -4,6 +4,7 @@ using DocuWare.Platform.ServerClient;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Windows;
+using SchedulerObject;
 
 namespace LorriTo.REST.RC.Models.Import
 {
@@ -91,6 +92,11 @@ namespace LorriTo.REST.RC.Models.Import
         }
     }
 
+}
+
+// The schedule of a job, shared by the stapler, remote-capture and tray-import jobs.
+namespace SchedulerObject
+{
     //-------Scheduler -----//
     [Serializable]
     public enum SchedulerType
@@ -242,6 +248,10 @@ namespace LorriTo.REST.RC.Models.Import
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
     }
+}
+
+namespace LorriTo.REST.RC.Models.Import
+{
     /// <summary>
     /// Shared shape of a folder or file rule: which index field to fill, of what type, and the
     /// regex checks to apply when Parse is set.
