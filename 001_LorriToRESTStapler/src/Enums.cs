@@ -10,7 +10,7 @@ namespace LorriTo.REST.Stapler {
         /// <summary>
         /// Contains jobs to be processed
         /// </summary>
-        Staple
+        StapleObject
     }
 
     /// <summary>
@@ -20,14 +20,14 @@ namespace LorriTo.REST.Stapler {
         /// <summary>
         /// Add A New StapleObject
         /// </summary>
-        Add,
+        addPopup,
         /// <summary>
         /// Delete This Thing
         /// </summary>
-        Delete,
+        deletePopup,
         /// <summary>
         /// Copy Another StapleObject to this object
         /// </summary>
-        Copy
+        copyPopup
     }
 }

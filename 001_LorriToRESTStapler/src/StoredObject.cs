@@ -1,10 +1,7 @@
 using System;
 using DocuWare.Platform.ServerClient;
 using LorriTo.REST.Stapler.Resources;
-using ObjectType = DocuWare.Platform.ServerClient.ObjectType;
 using DocumentsQueryResult = DocuWare.Platform.ServerClient.DocumentsQueryResult;
-using FieldType = DocuWare.Platform.ServerClient.FieldType;
-using ApplicationObject = DocuWare.Platform.ServerClient.ApplicationObject;
 using System.IO;
 using LoggerProject;
 

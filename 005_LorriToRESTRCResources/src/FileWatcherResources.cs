@@ -10,7 +10,7 @@ namespace LorriTo.REST.RC.Resources
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "15.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    public class FileWatcherResources
+    public class fsw
     {
         
         /// <summary>
@@ -24,7 +24,7 @@ namespace LorriTo.REST.RC.Resources
         private static global::System.Globalization.CultureInfo resourceCulture;
         
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal FileWatcherResources()
+        internal fsw()
         {
         }
         
@@ -42,7 +42,7 @@ namespace LorriTo.REST.RC.Resources
                     // The base name ends in "fsw", not the class name. The embedded resource must
                     // keep that name, otherwise every lookup here throws
                     // MissingManifestResourceException.
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("LorriTo.REST.RC.Resources.fsw", typeof(FileWatcherResources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("LorriTo.REST.RC.Resources.fsw", typeof(fsw).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -10,7 +10,7 @@ namespace LorriTo.REST.RC.Resources
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    public class MainWindowResources
+    public class main
     {
         
         /// <summary>
@@ -24,7 +24,7 @@ namespace LorriTo.REST.RC.Resources
         private static global::System.Globalization.CultureInfo resourceCulture;
         
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal MainWindowResources()
+        internal main()
         {
         }
         
@@ -42,7 +42,7 @@ namespace LorriTo.REST.RC.Resources
                     // The base name ends in "main", not the class name. Renaming the embedded
                     // resource without updating it makes every lookup here throw
                     // MissingManifestResourceException.
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("LorriTo.REST.RC.Resources.main", typeof(MainWindowResources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("LorriTo.REST.RC.Resources.main", typeof(main).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -82,7 +82,7 @@ namespace LorriTo.REST.Stapler.Service
                                 StapleObj job = CGLibs.Serialization.Convertor.Translate.FromXmlFile<StapleObj>(loc.Path);
                                 // Manual jobs are not scheduled and get no timer or connection
                                 // slot.
-                                if (job.Schedule.Type != SchedulerType.Manual)
+                                if (job.Schedule.Type != SchedulerType.None)
                                 {
                                     // Dictionary.Add throws on a duplicate job ID; the outer catch
                                     // then stops loading every remaining job.
@@ -98,7 +98,7 @@ namespace LorriTo.REST.Stapler.Service
                             }
                             else
                             {
-                                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{service.jobNotFound}\n{loc.Path}", true);
+                                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, string.Format(service.jobNotFound, loc.Path), true);
                             }
                         }
                     }
@@ -158,6 +158,8 @@ namespace LorriTo.REST.Stapler.Service
                 { }
 
                 LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, service.serviceStopped ?? "", true);
+                // Writes out the queued lines before the process ends.
+                (LogFactory.GetLogWriter("STAPLER") as IDisposable)?.Dispose();
             }
             catch (Exception ex)
             {
@@ -337,8 +339,8 @@ namespace LorriTo.REST.Stapler.Service
             {
                 StapleObj job = jobs[key];
 
-                // Passing true selects standard login; any other LoginType passes false.
-                var serv = DWMethods.connectToDocuWare(job.Creds.pw, job.Creds.un, job.Creds.host, job.Creds.org, job.Login == LoginType.Standard);
+                // Passing true selects Windows login; any other LoginType passes false.
+                var serv = DWMethods.connectToDocuWare(job.Creds.pw, job.Creds.un, job.Creds.host, job.Creds.org, job.Login == LoginType.windows);
 
                 LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{service.connectionInfo}\n{String.Format(service.newConnection, jobs[key].ID, jobs[key].Name, Environment.NewLine, serv.ServiceDescription.Version)}", true);
 
@@ -381,7 +383,7 @@ namespace LorriTo.REST.Stapler.Service
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            ServiceName = "Service1";
+            ServiceName = "StaplerService";
         }
 
         #endregion Component Designer generated code

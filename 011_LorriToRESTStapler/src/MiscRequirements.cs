@@ -1,4 +1,4 @@
-using LorriTo.REST.StapleObject;
+using LorriTo.REST.Stapler.StapleObject;
 using System;
 using System.Windows;
 

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using LorriTo.REST.StapleObject;
+using LorriTo.REST.Stapler.StapleObject;
 
 namespace LorriTo.REST.Stapler
 {

@@ -6,7 +6,7 @@ using System.IO;
 using System.Windows;
 using ApplicationData;
 using DocuWare.Platform.ServerClient;
-using VelriLix.Serialization.Convertor;
+using CGLibs.Serialization.Convertor;
 
 namespace LorriTo.REST.Stapler
 {

@@ -4,6 +4,7 @@ using LoggerProject;
 using LorriTo.REST.Stapler.Resources;
 using LorriTo.REST.Stapler.StapleObject;
 using System;
+using MessageDisplayUserControl = LorriTo.REST.NotificationManagement.MessageDisplayUserControl;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -50,7 +51,7 @@ namespace LorriTo.REST.Stapler
                 if (System.IO.File.Exists(commonData + logpaths.appDataFile)) { deserializeAppData(); }
                 else { appdata = new ApplicationData.AppData(); serializeAppData(); }
                 FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location);
-                this.Title = main.StaplerV + fvi.FileVersion;
+                this.Title = string.Format(main.StaplerV, fvi.FileVersion);
                 SetTip += new UpdateTipDelegate(setTip);
                 Shared.UpdateTVI += new UpdateTVIDelegate(UpdateTVI);
                 ShowMenuTree += new ShowMenuTreeDelegate(showTree);
@@ -303,7 +304,7 @@ namespace LorriTo.REST.Stapler
                     deleteStapleObject(id);
                     contentGrid.Children[1].Visibility = Visibility.Visible;
                     contentGrid.Children[0].Visibility = Visibility.Hidden;
-                    Shared.CurrentInViewer = ObjectType.NULL;
+                    Shared.CurrentInViewer = ObjectType.None;
                     hideSaveAddDelete();
                 }
             }

@@ -2,6 +2,7 @@ using DocuWare.Platform.ServerClient;
 using LoggerProject;
 using LorriTo.REST.Stapler.StapleObject;
 using System;
+using MessageDisplayUserControl = LorriTo.REST.NotificationManagement.MessageDisplayUserControl;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -69,8 +70,8 @@ namespace LorriTo.REST.Stapler
             }
             catch (Exception ex)
             {
-                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{Resources.stapleobjUserControl.error}: {Resources.stapleobjUserControl.failOpenWizard}\n{ex}", true);
-                MessageBox.Show(Resources.stapleobjUserControl.failOpenWizard + ". " + Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
+                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{LorriTo.REST.Stapler.Resources.stapleobjUserControl.error}: {LorriTo.REST.Stapler.Resources.stapleobjUserControl.failOpenWizard}\n{ex}", true);
+                MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.failOpenWizard + ". " + LorriTo.REST.Stapler.Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
             }
         }
 
@@ -113,8 +114,8 @@ namespace LorriTo.REST.Stapler
                     {
 
 
-                        LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{Resources.stapleobjUserControl.error}: {Resources.stapleobjUserControl.failSetValueForField} '{fr.FieldName}'\n{ex}", true);
-                        MessageBox.Show(Resources.stapleobjUserControl.failSetValueForField + " '" + fr.FieldLabel + "'. " + Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
+                        LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{LorriTo.REST.Stapler.Resources.stapleobjUserControl.error}: {LorriTo.REST.Stapler.Resources.stapleobjUserControl.failSetValueForField} '{fr.FieldName}'\n{ex}", true);
+                        MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.failSetValueForField + " '" + fr.FieldLabel + "'. " + LorriTo.REST.Stapler.Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
                     }
                 }
 
@@ -132,114 +133,114 @@ namespace LorriTo.REST.Stapler
             }
             catch (Exception ex)
             {
-                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{Resources.stapleobjUserControl.error}: {Resources.stapleobjUserControl.failOpenWizard}\n{ex}", true);
-                MessageBox.Show(Resources.stapleobjUserControl.failOpenWizard + ". " + Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
+                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{LorriTo.REST.Stapler.Resources.stapleobjUserControl.error}: {LorriTo.REST.Stapler.Resources.stapleobjUserControl.failOpenWizard}\n{ex}", true);
+                MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.failOpenWizard + ". " + LorriTo.REST.Stapler.Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
             }
         }
 
         private void objectName_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.objectNameTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.objectNameTip);
         }
 
         private void fileCabinetDropdown_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.fileCabinetTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.fileCabinetTip);
         }
 
         private void searchDialogDropdown_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.searchDialogTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.searchDialogTip);
         }
 
         private void trayDropdown_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.trayTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.trayTip);
         }
 
         private void deleteOriginals_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.deleteOriginalsTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.deleteOriginalsTip);
         }
 
         private void mixedMerge_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.mixedMergeTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.mixedMergeTip);
         }
 
         private void groupingIsCaseSensitive_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.groupingIsCaseSensitiveTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.groupingIsCaseSensitiveTip);
         }
 
         private void alwaysUpdateIfSingleDocument_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.updateStatusWhenSingleDocumentTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.updateStatusWhenSingleDocumentTip);
         }
 
         private void groupingFields_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.groupingFieldTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.groupingFieldTip);
         }
 
         private void mergeOperation_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.mergeOperationTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.mergeOperationTip);
         }
 
         private void updateFieldCombobox_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.updateFieldTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.updateFieldTip);
         }
 
         private void updateValue_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.updateValueTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.updateValueTip);
         }
 
         private void sortFieldCombobox_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.sortFieldTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.sortFieldTip);
         }
 
         private void sortDirection_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.sortDirectionTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.sortDirectionTip);
         }
 
         private void stapleWhenComparison_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.stapleWhenComparisonTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.stapleWhenComparisonTip);
         }
 
         private void stapleWhenCount_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.stapleWhenCountTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.stapleWhenCountTip);
         }
 
         private void useDetailLogging_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.detailedLoggingTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.detailedLoggingTip);
         }
 
         private void filterPanel_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.filtersTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.filtersTip);
         }
 
         private void scheduleType_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.scheduleTypeTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.scheduleTypeTip);
         }
 
         private void timePicker_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.runAtTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.runAtTip);
         }
 
         private void daysPanel_MouseEnter(object sender, MouseEventArgs e)
         {
-            Shared.setTip(Resources.tips.runOnTip);
+            Shared.setTip(LorriTo.REST.Stapler.Resources.tips.runOnTip);
         }
 
         /// <summary>
@@ -403,10 +404,10 @@ namespace LorriTo.REST.Stapler
             {
                 // A job saved without a name gets the default job name.
                 if (string.IsNullOrWhiteSpace(obj.Name))
-                    obj.Name = Resources.stapleobjUserControl.defaultJobName;
+                    obj.Name = LorriTo.REST.Stapler.Resources.stapleobjUserControl.defaultJobName;
 
                 obj.Creds = Shared.appdata.creds;
-                obj.Login = Shared.appdata.IsDWLogin ? LoginType.DWAccount : LoginType.StaplerService;
+                obj.Login = Shared.appdata.IsDWLogin ? LoginType.docuware : LoginType.windows;
 
                 // Grouping fields are rebuilt from the selected list in its displayed order.
                 obj.GroupingFields.Clear();
@@ -487,7 +488,7 @@ namespace LorriTo.REST.Stapler
                 if (Shared.showParamNotSetMessage(rpns.Message) == MessageBoxResult.OK)
                     throw rpns;
 
-                if (MessageBox.Show(Resources.stapleobjUserControl.incompleteJobDelete, "", MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
+                if (MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.incompleteJobDelete, "", MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
                     Shared.deleteStapleObject(obj.ID);
                 else
                     throw rpns;
@@ -496,8 +497,8 @@ namespace LorriTo.REST.Stapler
             {
                 // Other failures are logged and shown here, then rethrown so the caller knows the
                 // save did not complete.
-                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{Resources.stapleobjUserControl.error}: {Resources.stapleobjUserControl.failSaveStapleObject}\n{ex}", true);
-                MessageBox.Show(Resources.stapleobjUserControl.failSaveStapleObject + ". " + Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
+                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{LorriTo.REST.Stapler.Resources.stapleobjUserControl.error}: {LorriTo.REST.Stapler.Resources.stapleobjUserControl.failSaveStapleObject}\n{ex}", true);
+                MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.failSaveStapleObject + ". " + LorriTo.REST.Stapler.Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
                 throw ex;
             }
         }
@@ -509,7 +510,7 @@ namespace LorriTo.REST.Stapler
                 // save has already reported any failure, so this handler only shows the success
                 // message when save returns normally.
                 save();
-                MessageBox.Show(Resources.stapleobjUserControl.saveSuccessful);
+                MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.saveSuccessful);
             }
             catch (Exception ex) { }
         }
@@ -540,8 +541,8 @@ namespace LorriTo.REST.Stapler
             }
             catch (Exception ex)
             {
-                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{Resources.stapleobjUserControl.error}: {Resources.stapleobjUserControl.failGetDialogs}\n{ex}", true);
-                MessageBox.Show(Resources.stapleobjUserControl.failGetDialogs + ". " + Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
+                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{LorriTo.REST.Stapler.Resources.stapleobjUserControl.error}: {LorriTo.REST.Stapler.Resources.stapleobjUserControl.failGetDialogs}\n{ex}", true);
+                MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.failGetDialogs + ". " + LorriTo.REST.Stapler.Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
             }
         }
 
@@ -641,8 +642,8 @@ namespace LorriTo.REST.Stapler
             }
             catch (Exception ex)
             {
-                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{Resources.stapleobjUserControl.error}: {Resources.stapleobjUserControl.failGetFields}\n{ex}", true);
-                MessageBox.Show(Resources.stapleobjUserControl.failGetFields + ". " + Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
+                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{LorriTo.REST.Stapler.Resources.stapleobjUserControl.error}: {LorriTo.REST.Stapler.Resources.stapleobjUserControl.failGetFields}\n{ex}", true);
+                MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.failGetFields + ". " + LorriTo.REST.Stapler.Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
             }
 
 
@@ -705,7 +706,7 @@ namespace LorriTo.REST.Stapler
             }
             else
             {
-                Shared.defaultTip = Resources.tips.stapleDefaultTip;
+                Shared.defaultTip = LorriTo.REST.Stapler.Resources.tips.stapleDefaultTip;
                 pdfOnlyTextblock.Visibility = Visibility.Visible;
             }
 
@@ -735,7 +736,7 @@ namespace LorriTo.REST.Stapler
 
                 setObject();
 
-                _msg = new MessageDisplayUserControl(Resources.stapleobjUserControl.searchingForDocs);
+                _msg = new MessageDisplayUserControl(LorriTo.REST.Stapler.Resources.stapleobjUserControl.searchingForDocs);
 
                 Dictionary<string, List<Document>> groups = obj.getDocumentGroups(Shared.dwconn);
 
@@ -779,7 +780,7 @@ namespace LorriTo.REST.Stapler
                         {
                             Style = (Style)this.FindResource("TextblockBase"),
                             Foreground = System.Windows.Media.Brushes.Black,
-                            Text = Resources.stapleobjUserControl.mergeThisGroup,
+                            Text = LorriTo.REST.Stapler.Resources.stapleobjUserControl.mergeThisGroup,
                             Visibility = Visibility.Hidden
                         });
 
@@ -846,14 +847,14 @@ namespace LorriTo.REST.Stapler
                 }
                 else if (e != null)
                 {
-                    MessageBox.Show(Resources.stapleobjUserControl.noDocumentsFound);
+                    MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.noDocumentsFound);
                 }
             }
             catch (Exception ex)
             {
                 _msg?.mdsWin?.Close();
-                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{Resources.stapleobjUserControl.error}: {Resources.stapleobjUserControl.failGenerateGroups}\n{ex}", true);
-                MessageBox.Show(Resources.stapleobjUserControl.failGenerateGroups + ". " + Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
+                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{LorriTo.REST.Stapler.Resources.stapleobjUserControl.error}: {LorriTo.REST.Stapler.Resources.stapleobjUserControl.failGenerateGroups}\n{ex}", true);
+                MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.failGenerateGroups + ". " + LorriTo.REST.Stapler.Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
             }
             finally
             {
@@ -890,7 +891,7 @@ namespace LorriTo.REST.Stapler
 
                 this.generateResultsButton.IsEnabled = false;
 
-                _msg = new MessageDisplayUserControl(Resources.stapleobjUserControl.mergingGroup);
+                _msg = new MessageDisplayUserControl(LorriTo.REST.Stapler.Resources.stapleobjUserControl.mergingGroup);
 
                 KeyValuePair<string, List<Document>> kvp = (KeyValuePair<string, List<Document>>)img.DataContext;
 
@@ -898,19 +899,19 @@ namespace LorriTo.REST.Stapler
 
                 obj.operateOnDocumentGroup(Shared.dwconn, kvp.Value, kvp.Key, res);
 
-                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, Resources.stapleobjUserControl.groupMergeSuccess + "\n" + res.GetActionDetailsString(obj.UseDetailedLogging), true);
+                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, LorriTo.REST.Stapler.Resources.stapleobjUserControl.groupMergeSuccess + "\n" + res.GetActionDetailsString(obj.UseDetailedLogging), true);
                 // The progress message is closed before the rebuild, because the rebuild opens its
                 // own.
                 _msg?.mdsWin?.Close();
                 generateResultsButton_Click(sender, null);
 
-                MessageBox.Show(Resources.stapleobjUserControl.groupMergeSuccess + res.GetShortActionString());
+                MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.groupMergeSuccess + res.GetShortActionString());
             }
             catch (Exception ex)
             {
                 _msg?.mdsWin?.Close();
-                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{Resources.stapleobjUserControl.error}: {Resources.stapleobjUserControl.failMergeGroup}{(img == null ? "" : " [" + ((KeyValuePair<string, List<Document>>)img.DataContext).Key + "]")}\n{ex}", true);
-                MessageBox.Show(Resources.stapleobjUserControl.failMergeGroup + ". " + Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
+                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{LorriTo.REST.Stapler.Resources.stapleobjUserControl.error}: {LorriTo.REST.Stapler.Resources.stapleobjUserControl.failMergeGroup}{(img == null ? "" : " [" + ((KeyValuePair<string, List<Document>>)img.DataContext).Key + "]")}\n{ex}", true);
+                MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.failMergeGroup + ". " + LorriTo.REST.Stapler.Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
             }
             finally
             {
@@ -956,7 +957,7 @@ namespace LorriTo.REST.Stapler
                                 Image img = (Image)((StackPanel)tvi.Header).Children[0];
                                 KeyValuePair<string, List<Document>> kvp = (KeyValuePair<string, List<Document>>)img.DataContext;
 
-                                runOnceDUC.DisplayText = Resources.stapleobjUserControl.mergingGroup + Environment.NewLine + kvp.Key;
+                                runOnceDUC.DisplayText = LorriTo.REST.Stapler.Resources.stapleobjUserControl.mergingGroup + Environment.NewLine + kvp.Key;
 
                                 // Each merge runs on the thread pool so the window stays
                                 // responsive. Awaiting each one keeps the groups running one at a
@@ -970,30 +971,30 @@ namespace LorriTo.REST.Stapler
 
                             // The success log is skipped when the run is cancelled. The summary
                             // below still reports the groups merged before the cancel.
-                            LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, Resources.stapleobjUserControl.groupMergeSuccess + "\n" + res.GetActionDetailsString(obj.UseDetailedLogging), true);
+                            LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, LorriTo.REST.Stapler.Resources.stapleobjUserControl.groupMergeSuccess + "\n" + res.GetActionDetailsString(obj.UseDetailedLogging), true);
                         }catch(OperationCanceledException) { }
 
                         runOnceDUC?.mdsWin?.Close();
                         // The preview is rebuilt so it shows what is left after the run.
                         generateResultsButton_Click(sender, null);
 
-                        MessageBox.Show(Resources.stapleobjUserControl.runOnceComplete + res.GetShortActionString());
+                        MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.runOnceComplete + res.GetShortActionString());
                     }
                     else
                     {
-                        MessageBox.Show(Resources.stapleobjUserControl.noGroupsToOperateOn);
+                        MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.noGroupsToOperateOn);
                     }
                 }
                 else
                 {
-                    MessageBox.Show(Resources.stapleobjUserControl.noGroupsToOperateOn);
+                    MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.noGroupsToOperateOn);
                 }
             }
             catch (Exception ex)
             {
                 runOnceDUC?.mdsWin?.Close();
-                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{Resources.stapleobjUserControl.error}: {Resources.stapleobjUserControl.failRunOnce}\n{ex}", true);
-                MessageBox.Show(Resources.stapleobjUserControl.failRunOnce + ". " + Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
+                LogFactory.GetLogWriter("STAPLER")?.Log(TraceEventType.Verbose, $"{LorriTo.REST.Stapler.Resources.stapleobjUserControl.error}: {LorriTo.REST.Stapler.Resources.stapleobjUserControl.failRunOnce}\n{ex}", true);
+                MessageBox.Show(LorriTo.REST.Stapler.Resources.stapleobjUserControl.failRunOnce + ". " + LorriTo.REST.Stapler.Resources.stapleobjUserControl.plsChkLog + ". " + ex.Message);
             }
             finally
             {

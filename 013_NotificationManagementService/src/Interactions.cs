@@ -18,10 +18,15 @@ namespace NotificationManagementService
         static DateTime LastUpdate = DateTime.Now;
 
         /// <summary>
+        /// True when a user runs the program at a console. Program sets it where the runtime cannot tell (Mono).
+        /// </summary>
+        internal static bool UserInteractive { get; set; } = Environment.UserInteractive;
+
+        /// <summary>
         /// Console.CursorTop is only read when a console is attached. A service started without one
         /// gets row 0 instead.
         /// </summary>
-        static int position = Environment.UserInteractive ? Console.CursorTop : 0;
+        static int position = UserInteractive ? Console.CursorTop : 0;
 
         static bool isBusyTask = false;
 
@@ -37,7 +42,7 @@ namespace NotificationManagementService
         {
             // Without a console, ReadKey cannot be used, so an empty string is returned at once
             // instead of waiting.
-            if (Environment.UserInteractive == false)
+            if (UserInteractive == false)
                 return string.Empty;
 
             string input = string.Empty;
@@ -85,7 +90,7 @@ namespace NotificationManagementService
         /// </summary>
         internal static void WriteScreen(string text, ConsoleColor color, bool noline = false)
         {
-            if (Environment.UserInteractive == false)
+            if (UserInteractive == false)
                 return;
 
             //lock the shareded resource to avoid multiple threads writing lines simultaneously
@@ -126,7 +131,7 @@ namespace NotificationManagementService
         //used only in busy method
         private static void WriteScreenBusy(string text, ConsoleColor color, bool noline = false)
         {
-            if (Environment.UserInteractive == false)
+            if (UserInteractive == false)
                 return;
 
             //lock the shareded resource to avoid multiple threads writing lines simultaneously
@@ -172,7 +177,7 @@ namespace NotificationManagementService
 
         public static void IndicateBusyWhileTask(this Task waittask, CancellationTokenSource cts)
         {
-            if (Environment.UserInteractive == false)
+            if (UserInteractive == false)
                 return;
 
             //this is used to end the above cycle when done

@@ -352,6 +352,11 @@ namespace LorriTo.Accomplice.RESTAgent
 
 
 
+        public void RegisterType<TFrom, TTo>()
+        {
+            // Like Resolve, no type is registered.
+        }
+
         public T Resolve<T>()
         {
             // Always returns the default of T; no type is resolved.

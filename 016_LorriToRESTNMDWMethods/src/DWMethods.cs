@@ -2,6 +2,7 @@ using DocuWare.Platform.ServerClient;
 using LorriTo.REST.NM.Resources;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace LorriTo.REST.NM.DWMethods
 {
@@ -59,15 +60,25 @@ namespace LorriTo.REST.NM.DWMethods
             }    
         }
 
+        /// <summary>
+        /// Fetches one document by id from a file cabinet.
+        /// </summary>
+        public static Document getDocument(ServiceConnection conn, int docId, string fileCabinetId)
+        {
+            return conn.GetFromDocumentForDocumentAsync(docId, fileCabinetId).Result.Content;
+        }
+
         public static List<DialogExpressionCondition> ConvertExpressionConditions(List<DialogExpressionCondition> cond)
         {
             try
             {
+                // Conditions to rewrite are copied first, so a job's saved criteria keep their
+                // relative form for the next run.
+                cond = cond.Select(c => c.Value.Count == 3 ? new DialogExpressionCondition() { DBName = c.DBName, Value = c.Value } : c).ToList();
                 for (int i = 0; i < cond.Count; i++)
                 {
                     // Only conditions with exactly three value slots are rewritten; every other
-                    // condition keeps its values unchanged. The list is changed in place and the
-                    // same instance is returned.
+                    // condition keeps its values unchanged.
                     if (cond[i].Value.Count == 3)
                     {
                         // k is a bit mask of which slots are filled: slot 0 adds 1, slot 1 adds 2,

@@ -21,7 +21,7 @@ namespace LorriTo.REST.NM.Models
             FileCabinetGUID = new Guid();
             DialogGUID = new Guid();
 
-            integrationType = IntegrationType.Viewer;
+            integrationType = IntegrationType.VIEWER;
 
             UsePassphrase = false;
             Passphrase = "";
@@ -97,7 +97,7 @@ namespace LorriTo.REST.NM.Models
             if (!UseWindowsLogin)
                 ((DWWebUrlLoginParameters)clearUrl.Parameters).UserCredentials = new UserCredentials(DWLoginCreds.pw(), DWLoginCreds.un());
             
-            if (integrationType == IntegrationType.ResultList)
+            if (integrationType == IntegrationType.RESULTLIST)
                 clearUrl.Parameters.ResultListGuid = DialogGUID;
             else
             {

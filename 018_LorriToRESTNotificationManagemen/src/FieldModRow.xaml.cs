@@ -16,10 +16,11 @@ namespace LorriTo.REST.NotificationManagement
 		public fieldModRow(string field)
 		{
 			InitializeComponent();
-			this.DataContext = this;
 			removeAll = false;
 			addHere = false;
 			fieldName = field;
+			// Set last: the view reads these properties when bound, and they raise no change notice.
+			this.DataContext = this;
 		}
 
 		public bool removeAll { get; set; }

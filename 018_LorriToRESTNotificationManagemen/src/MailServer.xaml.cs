@@ -8,9 +8,11 @@ using System.IO;
 
 using LorriTo.REST.NM.Models;
 using LorriTo.REST.NM.Resources;
+using UI = LorriTo.REST.NM.Resources.UI;
 using LorriTo.REST.NotificationManagement.Properties;
 using KCLibs.DocuWare.Api;
 using CGLibs.Serialization;
+using Convertor = CGLibs.Serialization.Convertor;
 
 namespace LorriTo.REST.NotificationManagement
 {
@@ -351,7 +353,6 @@ namespace LorriTo.REST.NotificationManagement
                         {
                             Shared.savedMailJobs[i].Server = bindServer;
                             Shared.autoSaveMailJob(i);
-                            break;
                         }
                     }
                 }
@@ -362,6 +363,7 @@ namespace LorriTo.REST.NotificationManagement
                 // Rethrown when the helper returns true; otherwise the save ends as not created.
                 if (Shared.showParamNotSetMessage(ex.Message))
                     throw ex;
+                Shared.saveIncomplete = true;
                 return false;
             }
             catch (Exception ex)

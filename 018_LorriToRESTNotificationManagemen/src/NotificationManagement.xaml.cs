@@ -1458,6 +1458,9 @@ namespace LorriTo.REST.NotificationManagement
         {
             string succ = "";
             string fail = "";
+            // A new item has no delete icon until it is stored.
+            bool isNew = ((Grid)deleteObject.Parent).Visibility != Visibility.Visible;
+            Shared.saveIncomplete = false;
             try
             {
                 // The branch follows curwin, not which editor is visible. Any value not listed,
@@ -1492,7 +1495,13 @@ namespace LorriTo.REST.NotificationManagement
                     fail = main.mailJobFailSave;
                     saveMailJob();
                 }
-                // Shown only when the save call returned without throwing.
+                // Shown only when the save call stored the item.
+                if (Shared.saveIncomplete)
+                {
+                    if (isNew)
+                        showSave();
+                    return;
+                }
                 MessageBox.Show(succ);
             }
             catch (RequiredParamsNotSet)
@@ -1678,11 +1687,19 @@ namespace LorriTo.REST.NotificationManagement
             {
                 Thread.Sleep(250);
 
-                runService.MouseDown += runService_MouseDown;
+                // On the UI thread, which owns the icons; each handler is removed first so that
+                // it is attached once however often this runs.
+                Dispatcher.Invoke(() =>
+                {
+                    runService.MouseDown -= runService_MouseDown;
+                    runService.MouseDown += runService_MouseDown;
 
-                stopService.MouseDown += stopService_MouseDown;
+                    stopService.MouseDown -= stopService_MouseDown;
+                    stopService.MouseDown += stopService_MouseDown;
 
-                startService.MouseDown += startService_MouseDown;
+                    startService.MouseDown -= startService_MouseDown;
+                    startService.MouseDown += startService_MouseDown;
+                });
             }
             catch { }
         }

@@ -33,6 +33,11 @@ namespace LorriTo.REST.NotificationManagement
         public static List<NMGroup> savedGroups { get; set; }
         public static int lastUpdatedGroup { get; set; }
         public static TextBlock tipsTextblock { get; set; }
+        /// <summary>
+        /// Set by an editor's save when the user chose to leave a required field empty, so nothing
+        /// was stored.
+        /// </summary>
+        public static bool saveIncomplete { get; set; }
 
         private static string _DefaultTip;
         public static string DefaultTip { get { return _DefaultTip; } set { _DefaultTip = value; clearTip(); } }

@@ -19,6 +19,8 @@ namespace LorriTo.REST.NotificationManagement
 			numeric = false;
 			text = false;
 			date = false;
+			// Query values are whole numbers of any size; the spinner's own range is 0..100.
+			numericBox.isInfinite = true;
 		}
 		public bool isChecked { get; set; }
 		public string fieldDispName { get; set; }
@@ -80,6 +82,20 @@ namespace LorriTo.REST.NotificationManagement
 				temp = fieldValueDatepicker.SelectedDate.ToString();
 			}
 			return temp;
+		}
+
+		/// <summary>
+		/// The label, the type flags and the checked state are set after construction, so the row
+		/// reads them when it is shown.
+		/// </summary>
+		private void fieldRow_Loaded(object sender, RoutedEventArgs e)
+		{
+			fieldNameTextblock.Text = fieldDispName;
+			fieldValueTextbox.Visibility = text ? Visibility.Visible : Visibility.Collapsed;
+			fieldValueDatepicker.Visibility = date ? Visibility.Visible : Visibility.Collapsed;
+			numberGrid.Visibility = numeric ? Visibility.Visible : Visibility.Collapsed;
+			useFieldCheckbox.IsChecked = isChecked;
+			useFieldCheckbox_CheckChanged(useFieldCheckbox, e);
 		}
 
 		public void setValue(string value)

@@ -1,9 +1,11 @@
 namespace LorriTo.REST.NotificationManagement
 {
     using CGLibs.Serialization;
+    using Convertor = CGLibs.Serialization.Convertor;
     using KCLibs.DocuWare.Api;
     using LorriTo.REST.NM.Models;
     using LorriTo.REST.NM.Resources;
+    using UI = LorriTo.REST.NM.Resources.UI;
     using System;
     using System.Collections.Generic;
     using System.IO;
@@ -229,6 +231,7 @@ namespace LorriTo.REST.NotificationManagement
                 // the save just reports failure.
                 if (Shared.showParamNotSetMessage(e.Message))
                     throw e;
+                Shared.saveIncomplete = true;
                 return false;
             }
             catch (Exception e)

@@ -12,21 +12,17 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.IO;
 using System.Reflection;
-using LorriTo.REST.NM.Models.Web;
-using LorriTo.REST.NM.Controls.AppSettings;
 using DocuWare.Platform.ServerClient;
 using LorriTo.REST.NM.Models;
 using LorriTo.REST.NM.Models.App;
 using LorriTo.REST.NM.Resources;
-using LorriTo.REST.NM.Models.REST;
-using LorriTo.REST.NM.Scripting;
+using UI = LorriTo.REST.NM.Resources.UI;
 using System.Globalization;
 using LorriTo.REST.NM.DWMethods;
 using CGLibs.Serialization.Convertor;
 using KCLibs.DocuWare.Api;
 using CGLibs.Serialization.Xml;
 using LorriTo.REST.NotificationManagement;
-using LorriTo.REST.NM.REST;
 
 namespace LorriTo.REST.NotificationManagement
 {
@@ -269,6 +265,10 @@ namespace LorriTo.REST.NotificationManagement
                 }
             }
 
+            // The boxes bind to these properties, which raise no change notice: bind again to
+            // show the default host or the saved values.
+            DataContext = null;
+            DataContext = this;
             rememberLoginCheckbox.IsChecked = Shared.appdata.rememberLogin;
             if (Shared.appdata.rememberLogin)
             {

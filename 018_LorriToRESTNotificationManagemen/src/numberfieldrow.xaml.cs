@@ -25,6 +25,9 @@ namespace LorriTo.REST.NotificationManagement
             DataContext = this;
             FieldName = fieldname;
             FieldLabel = fieldlabel;
+            // SetValue reads whole numbers of any sign; the spinner's own range is 0..100.
+            fieldValueNumber.min = int.MinValue;
+            fieldValueNumber.max = int.MaxValue;
         }
 
         //Implementation of IFieldRow Interface

@@ -5,6 +5,7 @@ using KCLibs.Licensing.Models;
 using KCLibs.Applications;
 using KCLibs.DocuWare.Api;
 using CGLibs.Serialization.Convertor;
+using Convertor = CGLibs.Serialization.Convertor;
 using LorriTo.REST.NM.DWMethods;
 using LorriTo.REST.NM.Models;
 using LorriTo.REST.NM.Resources;

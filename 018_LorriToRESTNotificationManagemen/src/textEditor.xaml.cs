@@ -57,11 +57,14 @@ namespace LorriTo.REST.NotificationManagement
         /// </summary>
         void setup()
         {
-            // This runs straight after NavigateToString, which loads the page asynchronously, so
-            // the document obtained here may not yet have a body.
-            doc = browser.Document as IHTMLDocument2;
-
-            doc.designMode = "On";
+            // NavigateToString loads the page asynchronously, so the document is taken and made
+            // editable once it has loaded.
+            browser.LoadCompleted += (s, e) =>
+            {
+                doc = browser.Document as IHTMLDocument2;
+                if (doc.designMode != "On")
+                    doc.designMode = "On";
+            };
 
             var fonts = Fonts.SystemFontFamilies.ToList();
 

@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using LorriTo.REST.NM.Resources;
 using CGLibs.Serialization;
+using Convertor = CGLibs.Serialization.Convertor;
 using KCLibs.DocuWare.Api;
 
 namespace LorriTo.REST.NotificationManagement
@@ -193,6 +194,7 @@ namespace LorriTo.REST.NotificationManagement
                 {
                     throw e;
                 }
+                Shared.saveIncomplete = true;
                 return false;
             }
             catch (Exception e)

@@ -295,7 +295,7 @@ namespace LorriTo.REST.NotificationManagement
             catch (Exception ex)
             {
                 paramsStatus.Text = "";
-                Logger.writeLog(NM.Resources.UI.web.failToShowLog, ex.Fullstack(), Logger.Level.INFO);
+                Logger.writeLog(NM.Resources.UI.web.failToShowLog, ex.Fullstack());
                 MessageBox.Show(NM.Resources.UI.web.failToShowDisp + ex.Message);
             }
         }
@@ -468,7 +468,6 @@ namespace LorriTo.REST.NotificationManagement
                         {
                             Shared.savedMailJobs[i].Integration = bindIntegration;
                             Shared.autoSaveMailJob(i);
-                            break;
                         }
                 }
                 // True only when a new integration was created; an update returns false.
@@ -480,11 +479,12 @@ namespace LorriTo.REST.NotificationManagement
                 // Otherwise saving stops and false is returned.
                 if (Shared.showParamNotSetMessage(e.Message))
                     throw e;
+                Shared.saveIncomplete = true;
                 return false;
             }
             catch (Exception ex)
             {
-                Logger.writeLog(NM.Resources.UI.web.failToSaveIntegrationLog, ex.Fullstack(), Logger.Level.INFO);
+                Logger.writeLog(NM.Resources.UI.web.failToSaveIntegrationLog, ex.Fullstack());
                 throw ex;
             }
         }
@@ -702,7 +702,7 @@ namespace LorriTo.REST.NotificationManagement
             catch (Exception ex)
             {
                 integrateStatus.Text = "";
-                Logger.writeLog(NM.Resources.UI.web.failToGetDialogsLog, ex.Fullstack(), Logger.Level.INFO);
+                Logger.writeLog(NM.Resources.UI.web.failToGetDialogsLog, ex.Fullstack());
                 MessageBox.Show(NM.Resources.UI.web.failToGetDialogsDisp + ex.Message);
             }
         }
@@ -744,7 +744,7 @@ namespace LorriTo.REST.NotificationManagement
             catch (Exception ex)
             {
                 integrateStatus.Text = "";
-                Logger.writeLog(NM.Resources.UI.web.failGetFieldFromDlgLog, ex.Fullstack(), Logger.Level.INFO);
+                Logger.writeLog(NM.Resources.UI.web.failGetFieldFromDlgLog, ex.Fullstack());
                 MessageBox.Show(NM.Resources.UI.web.failGetFieldFromDlgDisp + ex.Message);
             }
         }
@@ -843,7 +843,7 @@ namespace LorriTo.REST.NotificationManagement
             catch (Exception ex)
             {
                 queryStatus.Text = "";
-                Logger.writeLog(NM.Resources.UI.web.failToOpenIntegrationLog, ex.Fullstack(), Logger.Level.INFO);
+                Logger.writeLog(NM.Resources.UI.web.failToOpenIntegrationLog, ex.Fullstack());
                 MessageBox.Show(NM.Resources.UI.web.failToOpenIntegrationDisplay + ex.Message);
             }
         }

@@ -17,6 +17,7 @@ using System.Timers;
 using CGLibs.Serialization.Convertor;
 using SchedulerObject;
 using Timer = System.Timers.Timer;
+using StoredObject = StoredObjects.StoredObject;
 
 namespace LorriTo.REST.RC.Service
 {
@@ -123,9 +124,9 @@ namespace LorriTo.REST.RC.Service
                             if (File.Exists(item.Path))
                             {
                                 ImportJob job = item.Path.FromXmlFile<ImportJob>();
-                                // Jobs with schedule type none are not loaded, and they get no
+                                // Jobs with schedule type None are not loaded, and they get no
                                 // watcher or timer.
-                                if (job.Schedule.Type != SchedulerType.none)
+                                if (job.Schedule.Type != SchedulerType.None)
                                 {
                                     jobs.Add(job.ID, job);
                                     // A null entry means no connection has been made yet;
@@ -139,13 +140,13 @@ namespace LorriTo.REST.RC.Service
                                     job.GetServiceConnection += GetOrCreateConnectionForClient;
 
                                     // start an instance of the job based upon the schedule type.
-                                    if (job.Schedule.Type == SchedulerType.FWD)
+                                    if (job.Schedule.Type == SchedulerType.Watch)
                                     {
                                         StartWatch(job.ID);
                                     }
                                     else
                                     {
-                                        // Every schedule type other than none and FWD gets a
+                                        // Every schedule type other than None and Watch gets a
                                         // timer.
                                         StartTimer(job.ID);
                                     }
@@ -271,7 +272,7 @@ namespace LorriTo.REST.RC.Service
             try
             {
                 Timer timer = new Timer();
-                // For CIR jobs this first interval comes from the schedule; after each run
+                // For Daily jobs this first interval comes from the schedule; after each run
                 // DailyScheduler sets it again to 24 hours minus the run time.
                 timer.Interval = jobs[key].Schedule.MSInterval;
                 // Enabled before the handler is attached; an interval shorter than the code below
@@ -281,7 +282,7 @@ namespace LorriTo.REST.RC.Service
                 // map the instance of the timer to the job id
                 timers.Add(key, timer);
 
-                if (jobs[key].Schedule.Type == SchedulerType.CIR)
+                if (jobs[key].Schedule.Type == SchedulerType.Daily)
                 {
                     timer.Elapsed += (sender, e) => DailyScheduler(sender, e, key);
                     Logger.writeLog(string.Format(Resources.service.noticeNewDaily, jobs[key].ID, jobs[key].Name), string.Format(Resources.service.nextRunAt, jobs[key].Schedule.NextDailyRunTime), MessageSource.RESTRCSvc);
@@ -303,7 +304,7 @@ namespace LorriTo.REST.RC.Service
         }
 
         /// <summary>
-        /// Handle the CIR type Daily scheduler tasks.
+        /// Handle the Daily scheduler tasks.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -562,7 +563,7 @@ namespace LorriTo.REST.RC.Service
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.ServiceName = "Service1";
+            this.ServiceName = "RemoteCaptureService";
         }
         #endregion required services component unmodified state
         #endregion

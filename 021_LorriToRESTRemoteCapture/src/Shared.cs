@@ -73,6 +73,7 @@ namespace LorriTo.REST.RemoteCapture
             //deserialize import job locations
             string ijLocs = commonData + LorriTo.REST.RC.Resources.logPaths.appStoreFolder + organizationName + LorriTo.REST.RC.Resources.logPaths.importJobsFolder + LorriTo.REST.RC.Resources.logPaths.ijLocsFile;
             
+            Directory.CreateDirectory( Path.GetDirectoryName( ijLocs ) );
             if (File.Exists( ijLocs ))
             {
                  savedImportJobs = Translate.FromXmlFile<List<StoredObject>>( ijLocs );
@@ -86,6 +87,7 @@ namespace LorriTo.REST.RemoteCapture
             string msLocs = commonData + LorriTo.REST.RC.Resources.logPaths.appStoreFolder + organizationName + LorriTo.REST.RC.Resources.logPaths.mailServersFolder + LorriTo.REST.RC.Resources.logPaths.msLocsFile;
 
             //deserialize email server locations
+            Directory.CreateDirectory( Path.GetDirectoryName( msLocs ) );
             if (File.Exists( msLocs ))
             {
                 savedMailServers = Translate.FromXmlFile<List<StoredObject>>( msLocs );

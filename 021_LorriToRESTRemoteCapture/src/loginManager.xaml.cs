@@ -1,6 +1,5 @@
 using LorriTo.REST.RC.Resources;
 using LorriTo.REST.RC.Models.Connectivity;
-using LorriTo.REST.RC.Models.Display;
 using LorriTo.REST.RC.Models.Logging;
 using System;
 using System.Windows;

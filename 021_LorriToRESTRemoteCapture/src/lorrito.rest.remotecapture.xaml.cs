@@ -573,7 +573,7 @@ namespace LorriTo.REST.RemoteCapture
                             contentGrid.Children[2].Visibility = Visibility.Hidden; // jobControl
                             userControlGrid.Children.Clear();
                             Shared.defaultTip = "";
-                            userControlGrid.Children.Add(new mailServerUserControl(importJobTvi, Shared.savedMailServers.FirstOrDefault(so => so.ID == cjuc.selectedID), true));
+                            userControlGrid.Children.Add(new mailServerUserControl(mailServersTvi, Shared.savedMailServers.FirstOrDefault(so => so.ID == cjuc.selectedID), true));
                             showSaveAddDelete();
                             userControlGrid.Visibility = Visibility.Visible;
                         }

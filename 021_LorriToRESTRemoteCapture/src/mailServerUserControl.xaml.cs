@@ -56,6 +56,7 @@ namespace LorriTo.REST.RemoteCapture
                     // and copied back in SaveObject and testButton_Click.
                     passwordTextbox.Password = ms.Creds.pw;
                 }
+                objectName.Name = ms.Name;
                 this.DataContext = ms;
             }
             catch (Exception e)
@@ -169,6 +170,7 @@ namespace LorriTo.REST.RemoteCapture
                 // counter and the files untouched.
                 CheckValidity();
                 var ob = (MailServer)this.DataContext;
+                ob.Name = objectName.Name;
                 ob.Creds.pw = passwordTextbox.Password;
 
                 string filePath = null;

@@ -435,9 +435,8 @@ namespace LorriTo.REST.TI.ImportJobObject {
                                 result.SkippedIDs += Environment.NewLine;
                             }
                         }
-                        // Cancellation is checked only after a document has been handled. Breaking
-                        // out here skips the chunk upload for that iteration, so queued documents
-                        // are not posted.
+                        // Cancellation is checked only after a document has been handled. The
+                        // documents queued so far are still posted on the way out (finally below).
                         if (cts != null) {
                             if (cts.Token.IsCancellationRequested) {
                                 break;
@@ -448,15 +447,13 @@ namespace LorriTo.REST.TI.ImportJobObject {
                         // empty.
                         result.FailedIDs += doc?.Id + " FAILED! =>" + Environment.NewLine;
                         result.FailedIDs += e.ToString() + Environment.NewLine;
-                    }
-
-                    
-                    
-
-                    // A batch is posted when chunking is off, when 100 documents are queued, or on
-                    // the last index. The last index also triggers a post when that document was
-                    // skipped, and a post can be sent with an empty list.
-                    if (!ChunkUpload || futureChunkCounter == 100 || i == docs.Count - 1) {
+                    } finally {
+                    // A batch is posted when chunking is off, when 100 documents are queued, on
+                    // the last index (also when that document was skipped), and before the loop
+                    // stops for the demo limit or a cancellation. A post can be sent with an
+                    // empty list.
+                    if (!ChunkUpload || futureChunkCounter == 100 || i == docs.Count - 1
+                        || (use.IsDemo && use.UsesLeft <= 0) || (cts != null && cts.Token.IsCancellationRequested)) {
                         try {
                             DocumentsTransferInfo transperChunk = new DocumentsTransferInfo {
                                 Documents = newdocs,
@@ -473,17 +470,18 @@ namespace LorriTo.REST.TI.ImportJobObject {
                             }
 
                             // When fewer documents were moved than sent, each one is looked up
-                            // again in the tray. A document that can still be loaded was not
-                            // moved, and it is recorded as an error. A lookup that throws is
-                            // recorded too, wrapped around the original error.
+                            // again in the tray through its listing entry (the locally built
+                            // documents carry no links). A document that can still be loaded was
+                            // not moved, and it is recorded as an error. Not found means it left
+                            // the tray; any other failed lookup is recorded, wrapped around its error.
                             if (cb.Count.Value != newdocs.Count) {
                                 foreach (Document importedDoc in newdocs) {
                                     try {
-                                        Document tmpDoc = importedDoc.GetDocumentFromSelfRelation();
+                                        Document tmpDoc = docs.First(m => m.Id == importedDoc.Id).GetDocumentFromSelfRelation();
                                         if (tmpDoc != null) {
                                             throw new Exception("Failed to fully import document from tray with id:" + Environment.NewLine + importedDoc.Id);
                                         }
-                                    } catch (Exception doce) {
+                                    } catch (Exception doce) when (!(doce is DocuWare.Services.Http.Client.HttpClientRequestException hre && hre.StatusCode == System.Net.HttpStatusCode.NotFound)) {
                                         if (result.exception == null)
                                             result.exception = new List<Exception>();
 
@@ -502,6 +500,7 @@ namespace LorriTo.REST.TI.ImportJobObject {
                         // chunk are not retried in this run.
                         newdocs = new List<Document>();
                         futureChunkCounter = 0;
+                    }
                     }
                 }
                 use.setUsageInfo();
@@ -606,13 +605,13 @@ namespace LorriTo.REST.TI.ImportJobObject {
                             newloc = newloc.Replace(drivechar.ToString(), "");
                         }
 
-                        string fileloc = FolderPath + (FolderPath.EndsWith("\\") ? "" : "\\") + newloc + ".pdf";
+                        string fileloc = Path.Combine(FolderPath, newloc + ".pdf");
                         // On a name clash, numbered names are tried from 0, for example
                         // "Invoice-[0].pdf", then "Invoice-[1].pdf", until a free one is found.
                         if (File.Exists(fileloc)) {
                             int counter = -1;
                             do {
-                                fileloc = string.Format("{0}{1}{2}-[{3}].pdf", FolderPath, (FolderPath.EndsWith("\\") ? "" : "\\"), newloc, ++counter);
+                                fileloc = Path.Combine(FolderPath, string.Format("{0}-[{1}].pdf", newloc, ++counter));
                             } while(File.Exists(fileloc)) ;
                         }
                         if (UseDetailedLogging) {
@@ -681,9 +680,11 @@ namespace LorriTo.REST.TI.ImportJobObject {
                         filecabinetField = DocumentIndexField.Create(FieldName, FieldValue);
                         break;
                     case DWFieldType.Memo:
+                    case DWFieldType.Text:
                         filecabinetField = DocumentIndexField.Create(FieldName, FieldValue);
                         break;
                     case DWFieldType.Decimal:
+                    case DWFieldType.Numeric:
                         // Parsing uses the culture of the machine running the job, so "1,5" reads
                         // as 1.5 only where the comma is the decimal separator.
                         if (decimal.TryParse(FieldValue, NumberStyles.Any, CultureInfo.CurrentCulture, out decimal dec_out)) {

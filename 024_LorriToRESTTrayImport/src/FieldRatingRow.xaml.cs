@@ -43,7 +43,7 @@ namespace LorriTo.REST.TrayImport {
                 if (value == IntellixFieldTrust.Green) {
                     // Green is drawn as "LimeGreen", built from the enum name.
                     cbColor = "Lime" + value;
-                } else if (value != IntellixFieldTrust.None) {
+                } else if (value != IntellixFieldTrust.None && value != IntellixFieldTrust.Unknown) {
                     // Other values are drawn by their enum name, so each name must be a colour
                     // name that ColorConverter accepts, or the conversion throws.
                     cbColor = value.ToString();

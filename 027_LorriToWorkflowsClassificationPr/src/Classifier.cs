@@ -10,7 +10,8 @@ namespace LorriTo.Workflows.Classification.Process
     using LorriTo.Accomplice.Organizations.FileCabinets.Query;
     using LorriTo.Accomplice.Security;
     using LorriTo.Workflows.Classification.Models;
-    using LorriTo.Workflows.Classification.Models.Convertor;
+    using CGLibs.Serialization.Convertor;
+    using LorriTo.Accomplice.RESTAgent.Extensions;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
@@ -677,11 +678,11 @@ namespace LorriTo.Workflows.Classification.Process
                                         List<IIndexField> uFields = new List<IIndexField>();
 
                                         // A completion field gets the success value unless its
-                                        // mode is Disabled or Failure. The failure branch below
-                                        // mirrors this and excludes Success instead.
-                                        if (Task.CompletionUpdateOne.Mode != UpdateMode.Disabled)
+                                        // mode is None or OnFailure. The failure branch below
+                                        // mirrors this and excludes OnSuccess instead.
+                                        if (Task.CompletionUpdateOne.Mode != UpdateMode.None)
                                         {
-                                            if (Task.CompletionUpdateOne.Mode != UpdateMode.Failure)
+                                            if (Task.CompletionUpdateOne.Mode != UpdateMode.OnFailure)
                                             {
                                                 var tmpField = doc.Fields.FirstOrDefault(m => m.DbName == Task.CompletionUpdateOne.Field.DbName);
                                                 tmpField.Value = Task.CompletionUpdateOne.SuccessValue;
@@ -689,9 +690,9 @@ namespace LorriTo.Workflows.Classification.Process
                                             }
                                         }
 
-                                        if (Task.CompletionUpdateTwo.Mode != UpdateMode.Disabled)
+                                        if (Task.CompletionUpdateTwo.Mode != UpdateMode.None)
                                         {
-                                            if (Task.CompletionUpdateTwo.Mode != UpdateMode.Failure)
+                                            if (Task.CompletionUpdateTwo.Mode != UpdateMode.OnFailure)
                                             {
                                                 var tmpField = doc.Fields.FirstOrDefault(m => m.DbName == Task.CompletionUpdateTwo.Field.DbName);
                                                 tmpField.Value = Task.CompletionUpdateTwo.SuccessValue;
@@ -715,11 +716,11 @@ namespace LorriTo.Workflows.Classification.Process
                                         List<IIndexField> uFields = new List<IIndexField>();
 
                                         // A completion field gets the failure value unless its
-                                        // mode is Disabled or Success. The classification field is
+                                        // mode is None or OnSuccess. The classification field is
                                         // left untouched when nothing matched.
-                                        if (Task.CompletionUpdateOne.Mode != UpdateMode.Disabled)
+                                        if (Task.CompletionUpdateOne.Mode != UpdateMode.None)
                                         {
-                                            if (Task.CompletionUpdateOne.Mode != UpdateMode.Success)
+                                            if (Task.CompletionUpdateOne.Mode != UpdateMode.OnSuccess)
                                             {
                                                 var tmpField = doc.Fields.FirstOrDefault(m => m.DbName == Task.CompletionUpdateOne.Field.DbName);
                                                 tmpField.Value = Task.CompletionUpdateOne.FailureValue;
@@ -727,9 +728,9 @@ namespace LorriTo.Workflows.Classification.Process
                                             }
                                         }
 
-                                        if (Task.CompletionUpdateTwo.Mode != UpdateMode.Disabled)
+                                        if (Task.CompletionUpdateTwo.Mode != UpdateMode.None)
                                         {
-                                            if (Task.CompletionUpdateTwo.Mode != UpdateMode.Success)
+                                            if (Task.CompletionUpdateTwo.Mode != UpdateMode.OnSuccess)
                                             {
                                                 var tmpField = doc.Fields.FirstOrDefault(m => m.DbName == Task.CompletionUpdateTwo.Field.DbName);
                                                 tmpField.Value = Task.CompletionUpdateTwo.FailureValue;

@@ -22,12 +22,27 @@ namespace CGLibs.Serialization.Convertor
         }
 
         /// <summary>Writes obj to path, replacing the file; indent lays the XML out one element a line.</summary>
-        public static void ToXmlFile<T>(T obj, string path, bool indent = true)
+        public static void ToXmlFile<T>(this T obj, string path, bool indent = true)
         {
             var namespaces = new XmlSerializerNamespaces();
             if (Settings.StripXmlNameSpaces) namespaces.Add("", "");
             using (var writer = XmlWriter.Create(path, new XmlWriterSettings { Indent = indent, Encoding = new UTF8Encoding(false) }))
                 new XmlSerializer(typeof(T)).Serialize(writer, obj, namespaces);
+        }
+
+        public static T FromXml<T>(string xml)
+        {
+            using (var reader = new StringReader(xml))
+                return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+        }
+
+        public static string ToXml<T>(T obj)
+        {
+            using (var writer = new StringWriter())
+            {
+                new XmlSerializer(typeof(T)).Serialize(writer, obj);
+                return writer.ToString();
+            }
         }
     }
 }

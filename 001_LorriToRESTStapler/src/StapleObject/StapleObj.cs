@@ -119,7 +119,7 @@ namespace LorriTo.REST.Stapler.StapleObject
 		/// </summary>
 		public Boolean UpdateStatusIfOnlySingleDoc { get; set; } = false;
 		private ContentMergeOperation mergeop;
-		private StapleCountComparison staplecomparison = StapleCountComparison.lessthan;
+		private StapleCountComparison staplecomparison = StapleCountComparison.greaterthan;
 		/// <summary>
 		/// ON THE GROUP OPERATION:
 		/// Comparison to perform on a staplegroupcount agaiinst the actual 
@@ -193,11 +193,10 @@ namespace LorriTo.REST.Stapler.StapleObject
 			//Normal operation otherwise
 			switch (StapleComparison)
 			{
-				// With "lessthan" the configured count must be less than the group size, so a
-				// group qualifies only when it holds more documents than StapleGroupCount. The
-				// default of 1 therefore merges every group of two or more. Any other comparison
-				// needs an exact match.
-				case StapleCountComparison.lessthan: return count > StapleGroupCount;
+				// With "greaterthan" a group qualifies only when it holds more documents than
+				// StapleGroupCount. The default of 1 therefore merges every group of two or more.
+				// Any other comparison needs an exact match.
+				case StapleCountComparison.greaterthan: return count > StapleGroupCount;
 				default: return count == StapleGroupCount;
 			}
 		}
@@ -336,7 +335,6 @@ namespace LorriTo.REST.Stapler.StapleObject
 					if (!String.IsNullOrWhiteSpace(UpdateField))
 					{
 						FileCabinet fc = conn.GetFileCabinet(FileCabinetId).GetFileCabinetFromSelfRelation();
-						FileCabinet tray = conn.GetFileCabinet(TrayId).GetFileCabinetFromSelfRelation();
 						List<DocumentIndexField> indx = new List<DocumentIndexField>();
 						DWMethods.CreateIndexField(indx, UpdateField, UpdateValue, fc.Fields.FirstOrDefault(m => m.DBFieldName == UpdateField).DWFieldType);
 						updateStatuses(fc, docsInCabinet, indx);

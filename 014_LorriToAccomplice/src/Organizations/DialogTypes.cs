@@ -6,18 +6,18 @@ namespace LorriTo.Accomplice.Organizations
     public enum DialogTypes
     {
         [EnumMember]
-        Unknown = 0,
+        None = 0,
         [EnumMember]
-        Search = 1,
+        SearchDialog = 1,
         [EnumMember]
-        Store = 2,
+        StoreDialog = 2,
         [EnumMember]
-        ResultList = 3,
+        ResultDialog = 3,
         [EnumMember]
         ResultTree = 4,
         [EnumMember]
         InfoDialog = 5,
         [EnumMember]
-        TaskList = 6
+        TaskDialog = 6
     }
 }

@@ -6,8 +6,8 @@ namespace LorriTo.Accomplice.Organizations
     public enum FieldScope
     {
         [EnumMember]
-        User = 0,
+        Local = 0,
         [EnumMember]
-        System = 1
+        Global = 1
     }
 }

@@ -19,8 +19,16 @@ namespace LorriTo.Accomplice.Organizations
         [EnumMember]
         Decimal = 5,
         [EnumMember]
-        Text = 6,
+        String = 6,
         [EnumMember]
         Table = 7,
+        [EnumMember]
+        Currency = 8,
+        [EnumMember]
+        Integer = 9,
+        [EnumMember]
+        Unknown = 10,
+        [EnumMember]
+        Dynamic = 11,
     }
 }

@@ -8,8 +8,8 @@ namespace LorriTo.Accomplice.Organizations
         [EnumMember]
         Default = 0,
         [EnumMember]
-        Asc = 1,
+        Ascending = 1,
         [EnumMember]
-        Desc = 2
+        Descending = 2
     }
 }

@@ -12,7 +12,7 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations
     using System.Linq;
     using System.Threading.Tasks;
     using DocuWare.Platform.ServerClient;
-    using agent = Agent;
+    using agent = LorriTo.Accomplice.RESTAgent;
     using Baskets;
 
     /// <summary>

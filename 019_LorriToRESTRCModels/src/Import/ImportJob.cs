@@ -612,7 +612,7 @@ namespace LorriTo.REST.RC.Models.Import
                             using (fi.Open(FileMode.Open, DeleteAfterUpload ? FileAccess.ReadWrite : FileAccess.Read, FileShare.None)) ;
                             {
                                 //Check for companion file
-                                string compPath = $"{fi.Directory}\\{fi.Name.Remove(fi.Name.LastIndexOf(fi.Extension), fi.Extension.Length)}.rcsys";
+                                string compPath = $"{fi.Directory}{Path.DirectorySeparatorChar}{fi.Name.Remove(fi.Name.LastIndexOf(fi.Extension), fi.Extension.Length)}.rcsys";
                                 if (File.Exists(compPath))
                                 {
                                     CompanionInfo ci = Translate.FromXmlFile<CompanionInfo>(compPath);
@@ -736,9 +736,12 @@ namespace LorriTo.REST.RC.Models.Import
                     // DontUpload uploads nothing at all, but only logs when detail logging is on.
                     // The document still counts as a success and is deleted when DeleteAfterUpload
                     // is set.
-                    if (DontUpload && UseDetailLogging)
+                    if (DontUpload)
                     {
-                        LogDocUploadNotice(new Document() { Id = -1, Fields = fields }, fields, filepath, false, logto);
+                        if (UseDetailLogging)
+                        {
+                            LogDocUploadNotice(new Document() { Id = -1, Fields = fields }, fields, filepath, false, logto);
+                        }
                     }
                     else
                     {
@@ -1131,8 +1134,8 @@ namespace LorriTo.REST.RC.Models.Import
                             }
                             readComp.UpdateDocIdAndLastCopied(doc.Id);
 
-                            // The companion is written over while it is still ReadOnly and Hidden.
-                            // Unlike the check-in branch, its attributes are not cleared first.
+                            SetFileReadonly(compPath, false);
+                            File.Delete(compPath);
                             Translate.ToXmlFile<CompanionInfo>(readComp, compPath, true);
                             File.SetAttributes(compPath, File.GetAttributes(compPath) | FileAttributes.Hidden | FileAttributes.ReadOnly);
                             if (UseDetailLogging)

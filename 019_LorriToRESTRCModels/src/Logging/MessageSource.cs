@@ -9,6 +9,11 @@ namespace LorriTo.REST.RC.Models.Logging
         Service,
         DetailLogging,
         FileWatcher,
-        MailServer
+        MailServer,
+        // The names the service, its file watcher and the UI use for the same logs.
+        RESTRCSvc = Service,
+        RESTRCFSW = FileWatcher,
+        WIPrimary = UserInterface,
+        ADMIN = UserInterface
     }
 }

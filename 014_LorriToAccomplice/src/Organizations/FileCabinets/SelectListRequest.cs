@@ -10,7 +10,7 @@ namespace LorriTo.Accomplice.Organizations.FileCabinets
             Start = 0;
             Limit = 100;
             ValuePrefix = string.Empty;
-            SortDirection = LorriTo.Accomplice.Organizations.SortDirection.Asc;
+            SortDirection = LorriTo.Accomplice.Organizations.SortDirection.Ascending;
             Field = field;
         }
         public SelectListRequest(IField field, int start)

@@ -92,7 +92,7 @@ namespace LorriTo.Workflows.Classification.Models
             {
                 if (!string.IsNullOrWhiteSpace(value))
                 {
-                    this.SecuredString = SymmetricEncryptor.Decrypt(value, string.Empty, false).ConvertToSecureString();
+                    this.SecuredString = SymmetricEncryptor.Decrypt(value, "xml-serialization-passphrase", false).ConvertToSecureString();
                 }
             }
         }

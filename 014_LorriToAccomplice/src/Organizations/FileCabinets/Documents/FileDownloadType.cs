@@ -10,10 +10,12 @@ namespace LorriTo.Accomplice.Organizations.FileCabinets.Documents
     public enum FileDownLoadType
     {
         [EnumMember]
-        Auto = 0,
+        NotConverted = 0,
         [EnumMember]
-        Zip = 1,
+        zip = 1,
         [EnumMember]
-        PDF = 2
+        pdf = 2,
+        [EnumMember]
+        ForEditing = 3
     }
 }

@@ -11,6 +11,7 @@ using LorriTo.Accomplice.Organizations.FileCabinets.Query;
 using LorriTo.Accomplice.RESTAgent.Agents;
 using LorriTo.Accomplice.RESTAgent.Converters;
 using LorriTo.Accomplice.RESTAgent.Extensions;
+using LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Documents;
 using LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Metadata;
 using LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Query;
 using LorriTo.Accomplice.RESTAgent.Users;

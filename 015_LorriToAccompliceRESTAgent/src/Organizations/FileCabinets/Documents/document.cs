@@ -397,7 +397,7 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Documents
         }
         #endregion
 
-        public async Task<FileDownloadResult> GetFileDownload(FileDownload request)
+        public async Task<FileDownloadResult> GetFileDownload(Accomplice.Organizations.FileCabinets.Documents.FileDownload request)
         {
             try
             {

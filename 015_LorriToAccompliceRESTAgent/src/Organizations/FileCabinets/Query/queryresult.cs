@@ -13,6 +13,7 @@ using LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Metadata;
 using DocuWare.Platform.ServerClient;
 using LorriTo.Accomplice.Organizations.FileCabinets;
 using DocuWare.Services.Http;
+using FieldType = LorriTo.Accomplice.Organizations.FieldType;
 
 namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Query
 {
@@ -101,8 +102,8 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Query
         }
 
         /// <summary>
-        /// The second flag is true only when the server count is not itself flagged as partial,
-        /// fewer items are held than counted, and a next link exists. For example, a count of 120
+        /// The second flag is true when a next link exists and either the server count is itself
+        /// flagged as partial or fewer items are held than counted. For example, a count of 120
         /// with 50 items and a next link gives (120, true).
         /// </summary>
         public ICountPlus Count
@@ -113,7 +114,7 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Query
                 {
                     // Count.Value is read without a null check, so the server must always supply a
                     // count here.
-                    return new countplus(dwresult.Count.Value, (!dwresult.Count.HasMore) ? ((Items.Count < dwresult.Count.Value) && HasMore) : false);
+                    return new countplus(dwresult.Count.Value, (dwresult.Count.HasMore || (Items.Count < dwresult.Count.Value)) && HasMore);
                 }
 
                 return new countplus(0, false);

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using LorriTo.Workflows.Scheduling;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace LorriTo.Workflows.Classification.Management
 {
@@ -34,8 +35,11 @@ namespace LorriTo.Workflows.Classification.Management
         {
             try
             {
-                ReadOnlyCollection<TimeZoneInfo> infos = TimeZoneInfo.GetSystemTimeZones();
+                var infos = TimeZoneInfo.GetSystemTimeZones().ToList();
                 TimeZoneInfo local = TimeZoneInfo.Local;
+                // Mono on Linux lists no Etc/* zones, so a machine set to UTC would not find its
+                // own zone and the control would have no zone selected.
+                if (!infos.Any(z => z.Id == local.Id)) infos.Insert(0, local);
 
                 cmbTimeZones.DisplayMember = "DisplayName";
                 cmbTimeZones.ValueMember = "Id";

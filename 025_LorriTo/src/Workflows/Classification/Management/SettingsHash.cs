@@ -1,5 +1,5 @@
 using LorriTo.Workflows.Classification.Models;
-using LorriTo.Workflows.Classification.Models.Convertor;
+using CGLibs.Serialization.Convertor;
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -19,10 +19,11 @@ namespace LorriTo.Workflows.Classification.Management
       {
         // Passwords enter the hash only through their decrypted text. The stored forms are nulled
         // so they stay out of the serialized XML.
-        builder.Append(connection.Password.GetDecryptedValue());
-        builder.Append(connection.Proxy.Password.GetDecryptedValue());
+        // A connection added but never edited has no password and no proxy yet.
+        builder.Append(connection.Password?.GetDecryptedValue());
+        builder.Append(connection.Proxy?.Password?.GetDecryptedValue());
         connection.Password = null;
-        connection.Proxy.Password = null;
+        if (connection.Proxy != null) connection.Proxy.Password = null;
       }
 
       builder.Append(Translate.ToXml(newsettings));

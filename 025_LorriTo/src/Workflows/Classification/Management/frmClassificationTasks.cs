@@ -1,14 +1,11 @@
 using MinoZa.DevNet.Utils.UI;
 using LorriTo.Accomplice.customs;
 using LorriTo.Accomplice.Organizations;
-using LorriTo.Accomplice.Organizations.fields;
 using LorriTo.Accomplice.Organizations.FileCabinets;
 using LorriTo.Accomplice.Organizations.FileCabinets.Dialogs;
 using LorriTo.Accomplice.Organizations.FileCabinets.Metadata;
 using LorriTo.Workflows.Classification.Management.Lists;
-using LorriTo.Workflows.Classification.Management.Models;
 using LorriTo.Workflows.Classification.Models;
-using LorriTo.Workflows.Classification.Models.Lists;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -233,9 +230,9 @@ namespace LorriTo.Workflows.Classification.Management
                     {
                         this.Current = connection;
 
-                        // Runs on the worker thread. OnAuthenticated itself sets combo box data
-                        // sources, so it depends on the controls tolerating that call.
-                        this.OnAuthenticated();
+                        // OnAuthenticated sets combo box data sources, so it runs on the UI
+                        // thread.
+                        this.Invoke(new Action(this.OnAuthenticated));
                     }
                     else
                     {
@@ -363,19 +360,19 @@ namespace LorriTo.Workflows.Classification.Management
                                     }
                                 }
                             }
-                            // UpdateMode.none has no case. The designer default keeps the "None"
+                            // UpdateMode.None has no case. The designer default keeps the "None"
                             // radio buttons checked, which already matches that mode.
                             switch (Task.CompletionUpdateOne.Mode)
                             {
-                                case UpdateMode.fail:
+                                case UpdateMode.OnFailure:
                                     tbOneFailure.Text = Task.CompletionUpdateOne.FailureValue;
                                     rbOneFailure.Checked = true;
                                     break;
-                                case UpdateMode.success:
+                                case UpdateMode.OnSuccess:
                                     tbOneSuccess.Text = Task.CompletionUpdateOne.SuccessValue;
                                     rbOneSuccess.Checked = true;
                                     break;
-                                case UpdateMode.two:
+                                case UpdateMode.OnSuccessOrFailure:
                                     tbOneFailure.Text = Task.CompletionUpdateOne.FailureValue;
                                     tbOneSuccess.Text = Task.CompletionUpdateOne.SuccessValue;
                                     rbOneSuccessOrFailure.Checked = true;
@@ -397,15 +394,15 @@ namespace LorriTo.Workflows.Classification.Management
                             }
                             switch (Task.CompletionUpdateTwo.Mode)
                             {
-                                case UpdateMode.fail:
+                                case UpdateMode.OnFailure:
                                     tbTwoFailure.Text = Task.CompletionUpdateTwo.FailureValue;
                                     rbTwoFailure.Checked = true;
                                     break;
-                                case UpdateMode.success:
+                                case UpdateMode.OnSuccess:
                                     tbTwoSuccess.Text = Task.CompletionUpdateTwo.SuccessValue;
                                     rbTwoSuccess.Checked = true;
                                     break;
-                                case UpdateMode.two:
+                                case UpdateMode.OnSuccessOrFailure:
                                     tbTwoFailure.Text = Task.CompletionUpdateTwo.FailureValue;
                                     tbTwoSuccess.Text = Task.CompletionUpdateTwo.SuccessValue;
                                     rbTwoSuccessOrFailure.Checked = true;
@@ -541,6 +538,8 @@ namespace LorriTo.Workflows.Classification.Management
                     lblConnectionValidated.Text = "True";
                     connection.IsValidated = true;
                     this.Current = connection;
+                    // The Search tab's organizations come from here once connected.
+                    this.OnAuthenticated();
                 }
                 else
                 {
@@ -600,47 +599,47 @@ namespace LorriTo.Workflows.Classification.Management
                 {
                     if (rbOneNone.Checked)
                     {
-                        Task.CompletionUpdateOne.Mode = UpdateMode.none;
+                        Task.CompletionUpdateOne.Mode = UpdateMode.None;
                     }
 
                     if (rbOneFailure.Checked)
                     {
-                        Task.CompletionUpdateOne.Mode = UpdateMode.fail;
+                        Task.CompletionUpdateOne.Mode = UpdateMode.OnFailure;
                     }
 
                     if (rbOneSuccess.Checked)
                     {
-                        Task.CompletionUpdateOne.Mode = UpdateMode.success;
+                        Task.CompletionUpdateOne.Mode = UpdateMode.OnSuccess;
                     }
 
                     if (rbOneSuccessOrFailure.Checked)
                     {
-                        Task.CompletionUpdateOne.Mode = UpdateMode.two;
+                        Task.CompletionUpdateOne.Mode = UpdateMode.OnSuccessOrFailure;
                     }
 
                     if (rbTwoNone.Checked)
                     {
-                        Task.CompletionUpdateTwo.Mode = UpdateMode.none;
+                        Task.CompletionUpdateTwo.Mode = UpdateMode.None;
                     }
 
                     if (rbTwoFailure.Checked)
                     {
-                        Task.CompletionUpdateTwo.Mode = UpdateMode.fail;
+                        Task.CompletionUpdateTwo.Mode = UpdateMode.OnFailure;
                     }
 
                     if (rbTwoSuccess.Checked)
                     {
-                        Task.CompletionUpdateTwo.Mode = UpdateMode.success;
+                        Task.CompletionUpdateTwo.Mode = UpdateMode.OnSuccess;
                     }
 
                     if (rbTwoSuccessOrFailure.Checked)
                     {
-                        Task.CompletionUpdateTwo.Mode = UpdateMode.two;
+                        Task.CompletionUpdateTwo.Mode = UpdateMode.OnSuccessOrFailure;
                     }
 
                     // A mode other than none needs a target field. The exception aborts the whole
                     // Apply, and values written to the task before this point stay changed.
-                    if (Task.CompletionUpdateOne.Mode != UpdateMode.none)
+                    if (Task.CompletionUpdateOne.Mode != UpdateMode.None)
                     {
                         if (cmbUpdateOneFields.SelectedIndex < 0)
                         {
@@ -653,7 +652,7 @@ namespace LorriTo.Workflows.Classification.Management
                         }
                     }
 
-                    if (Task.CompletionUpdateTwo.Mode != UpdateMode.none)
+                    if (Task.CompletionUpdateTwo.Mode != UpdateMode.None)
                     {
                         if (cmbUpdateTwoFields.SelectedIndex < 0)
                         {
@@ -667,17 +666,17 @@ namespace LorriTo.Workflows.Classification.Management
                     }
 
                     // Only the values for the chosen mode are copied. The other value keeps what
-                    // the task had, so switching from "two" to "fail" leaves the old SuccessValue
+                    // the task had, so switching from OnSuccessOrFailure to OnFailure leaves the old SuccessValue
                     // stored.
                     switch (Task.CompletionUpdateOne.Mode)
                     {
-                        case UpdateMode.fail:
+                        case UpdateMode.OnFailure:
                             Task.CompletionUpdateOne.FailureValue = tbOneFailure.Text;
                             break;
-                        case UpdateMode.success:
+                        case UpdateMode.OnSuccess:
                             Task.CompletionUpdateOne.SuccessValue = tbOneSuccess.Text;
                             break;
-                        case UpdateMode.two:
+                        case UpdateMode.OnSuccessOrFailure:
                             Task.CompletionUpdateOne.FailureValue = tbOneFailure.Text;
                             Task.CompletionUpdateOne.SuccessValue = tbOneSuccess.Text;
                             break;
@@ -685,13 +684,13 @@ namespace LorriTo.Workflows.Classification.Management
 
                     switch (Task.CompletionUpdateTwo.Mode)
                     {
-                        case UpdateMode.fail:
+                        case UpdateMode.OnFailure:
                             Task.CompletionUpdateTwo.FailureValue = tbTwoFailure.Text;
                             break;
-                        case UpdateMode.success:
+                        case UpdateMode.OnSuccess:
                             Task.CompletionUpdateTwo.SuccessValue = tbTwoSuccess.Text;
                             break;
-                        case UpdateMode.two:
+                        case UpdateMode.OnSuccessOrFailure:
                             Task.CompletionUpdateTwo.FailureValue = tbTwoFailure.Text;
                             Task.CompletionUpdateTwo.SuccessValue = tbTwoSuccess.Text;
                             break;
@@ -909,7 +908,7 @@ namespace LorriTo.Workflows.Classification.Management
 
                         // Only index-scope fields that are not Dynamic can be chosen for updates
                         // or classification. Memo fields are also offered as the full-text source.
-                        foreach (var item in cab.Fields.Where(m => m.Scope == FieldScope.index && !(m.FieldType == FieldType.Dynamic)))
+                        foreach (var item in cab.Fields.Where(m => m.Scope == FieldScope.Local && !(m.FieldType == FieldType.Dynamic)))
                         {
                             // One converted object is shared by all four combos, so the same field
                             // instance may be selected in several of them.
@@ -1238,8 +1237,8 @@ namespace LorriTo.Workflows.Classification.Management
                 // refresh the grid.
                 test.FormClosing += (cs, ce) =>
                 {
-                    // This assumes Task.Classifications is set by the time the test window closes.
-                    if (Task.Classifications.Count > classificationListGrid1.Count)
+                    // A new task has no rule list until a rule is applied or added in the test.
+                    if (Task.Classifications?.Count > classificationListGrid1.Count)
                     {
                         classificationListGrid1.SetOrderedList(Task.Classifications.OrderBy(c => c.PassPriority).ToList());
                     }

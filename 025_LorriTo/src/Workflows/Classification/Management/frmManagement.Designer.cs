@@ -472,7 +472,9 @@ namespace LorriTo.Workflows.Classification.Management
             // 
             // serviceController1
             // 
-            this.serviceController1.ServiceName = "LorriToClassifier";
+            // Mono has no service control on Linux and throws here; the panel then stays in its
+            // "Elevation Required" state.
+            try { this.serviceController1.ServiceName = "LorriToClassifier"; } catch (System.NotImplementedException) { }
             // 
             // frmManagement
             // 

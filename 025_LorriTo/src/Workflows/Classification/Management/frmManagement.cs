@@ -8,7 +8,7 @@ using System.Linq;
 using System.ServiceProcess;
 using System.Threading;
 using System.Windows.Forms;
-using LorriTo.Workflows.Classification.Models.Convertor;
+using CGLibs.Serialization.Convertor;
 
 namespace LorriTo.Workflows.Classification.Management
 {
@@ -208,9 +208,9 @@ namespace LorriTo.Workflows.Classification.Management
                         m.IsEnabled = true;
                         return m;
                     }).ToList();
+                frm.TopLevel = false;
                 frm.Dock = DockStyle.Fill;
                 frm.Visible = true;
-                frm.TopLevel = false;
                 frm.FormBorderStyle = FormBorderStyle.None;
                 frm.Text = e.SelectedItem.Caption;
                 frm.FormClosing += (csender, ce) =>
@@ -322,9 +322,9 @@ namespace LorriTo.Workflows.Classification.Management
                         m.IsEnabled = true;
                         return m;
                     }).ToList();
+                frm.TopLevel = false;
                 frm.Dock = DockStyle.Fill;
                 frm.Visible = true;
-                frm.TopLevel = false;
                 frm.FormBorderStyle = FormBorderStyle.None;
                 frm.Text = e.SelectedItem.Caption;
                 frm.FormClosing += (csender, ce) =>

@@ -41,7 +41,8 @@ namespace LorriTo.Workflows.Classification.Management.Lists
             }
         }
 
-        private List<LorriTo.Workflows.Classification.Models.Classification> Classifications { get; set; }
+        // An empty list until a task's rules are set, so insert and delete work on a new task.
+        private List<LorriTo.Workflows.Classification.Models.Classification> Classifications { get; set; } = new List<Models.Classification>();
 
         #region methods
 
