@@ -282,7 +282,7 @@ namespace LorriTo.REST.NotificationManagement
                 foreach (DialogField f in ((DialogInfo)searchDialogDropdown.SelectedItem).GetDialogFromSelfRelation().Fields)
                 {
                     UserControl row;
-                    if (f.DWFieldType == DWFieldType.Decimal || f.DWFieldType == DWFieldType.Integer)
+                    if (f.DWFieldType == DWFieldType.Decimal || f.DWFieldType == DWFieldType.Numeric || f.DWFieldType == DWFieldType.Integer)
                         row = new numberFieldRow(f.DBFieldName, f.DlgLabel);
                     else if (f.DWFieldType == DWFieldType.Date || f.DWFieldType == DWFieldType.Timestamp)
                         row = new dateFieldRow(f.DBFieldName, f.DlgLabel);

@@ -58,8 +58,8 @@ namespace LorriTo.REST.NotificationManagement
 
         /// <summary>
         /// One element for ==, != ("NOT n"), EMPTY() and NOTEMPTY(). Two elements for &gt;= and
-        /// &lt;=, with null on the open side. For example, &gt;= 5 gives {null, "5"} and &lt;= 5
-        /// gives {"5", null}. SetValue reads this same shape back.
+        /// &lt;=, a from..to range with null on the open side. For example, &gt;= 5 gives {"5", null}
+        /// and &lt;= 5 gives {null, "5"}. SetValue reads this same shape back.
         /// </summary>
         public List<string> GetQueryParams()
         {
@@ -70,9 +70,9 @@ namespace LorriTo.REST.NotificationManagement
                 case 1://!=
                     return new List<string>() { "NOT " + fieldValueNumber.Number };
                 case 2:// >=
-                    return new List<string>() { null, fieldValueNumber.Number };
-                case 3:// <=
                     return new List<string>() { fieldValueNumber.Number, null };
+                case 3:// <=
+                    return new List<string>() { null, fieldValueNumber.Number };
                 case 4://empty()
                     return new List<string>() { "EMPTY()" };
                 default://notempty()
@@ -109,16 +109,16 @@ namespace LorriTo.REST.NotificationManagement
             }
             else
             {
-                // With two elements, a null first entry means the >= form.
+                // With two elements, a null first entry means the <= form.
                 if (value[0] == null)
                 {
                     fieldValueNumber.setNumber(Convert.ToInt32(value[1]));
-                    compareOperator.SelectedIndex = 2;
+                    compareOperator.SelectedIndex = 3;
                 }
                 else
                 {
                     fieldValueNumber.setNumber(Convert.ToInt32(value[0]));
-                    compareOperator.SelectedIndex = 3;
+                    compareOperator.SelectedIndex = 2;
                 }
             }
         }

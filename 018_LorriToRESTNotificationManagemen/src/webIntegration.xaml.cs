@@ -722,9 +722,9 @@ namespace LorriTo.REST.NotificationManagement
                     {
                         fieldRow fr = new fieldRow();
                         fr.fieldDispName = dlgfld.DlgLabel; fr.fieldDBName = dlgfld.DBFieldName;
-                        // Decimal and Integer give numeric rows, Date and Timestamp give date
+                        // Decimal, Numeric and Integer give numeric rows, Date and Timestamp give date
                         // rows, and VarBinary gets no input kind.
-                        if (dlgfld.DWFieldType == DWFieldType.Decimal || dlgfld.DWFieldType == DWFieldType.Integer)
+                        if (dlgfld.DWFieldType == DWFieldType.Decimal || dlgfld.DWFieldType == DWFieldType.Numeric || dlgfld.DWFieldType == DWFieldType.Integer)
                             fr.numeric = true;
                         else if (dlgfld.DWFieldType == DWFieldType.Date || dlgfld.DWFieldType == DWFieldType.Timestamp)
                             fr.date = true;

@@ -11,7 +11,7 @@ using DocuWare.Services.Http.Client;
 namespace DocuWare.Platform.ServerClient
 {
     public enum DWProductTypes { Client = 1, Server = 2, FullVersion = 3, Product4 = 4, Product5 = 5, Product6 = 6, Product7 = 7, Product8 = 8, Product10 = 10, Product14 = 14, Product16 = 16, Product18 = 18, Product22 = 22, Product23 = 23, Product27 = 27 }
-    public enum DWFieldType { Text, Numeric, Decimal, Date, DateTime, Memo, Keywords, Table, Undefined, Currency, Integer, CurrencyAmount, Number, Datetime, Timestamp, VarBinary }
+    public enum DWFieldType { Text, Numeric, Decimal, Date, DateTime, Memo, Keywords, Table, Undefined, Currency, Integer, VarBinary, Number = Numeric, CurrencyAmount = Decimal, Datetime = DateTime, Timestamp = DateTime }
     public enum ItemChoiceType { String, Int, Decimal, Date, DateTime, Memo, Keywords, Table, Numeric, Currency, Undefined, RepeatingField }
     public enum DialogTypes { Search, Store, ResultList, InfoDialog, TaskDialog, SearchDialog = Search, StoreDialog = Store, ResultDialog = ResultList }
     public enum FileDownloadType { Auto, PDF, Zip, ForEditing, Pdf = PDF }

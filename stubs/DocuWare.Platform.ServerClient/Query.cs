@@ -62,8 +62,8 @@ namespace DocuWare.Platform.ServerClient
             return Convert.ToString(item, CultureInfo.CurrentCulture);
         }
 
-        static bool IsNumber(DWFieldType t) => t == DWFieldType.Numeric || t == DWFieldType.Integer || t == DWFieldType.Number || t == DWFieldType.Decimal || t == DWFieldType.Currency || t == DWFieldType.CurrencyAmount;
-        static bool IsDate(DWFieldType t) => t == DWFieldType.Date || t == DWFieldType.DateTime || t == DWFieldType.Datetime || t == DWFieldType.Timestamp;
+        static bool IsNumber(DWFieldType t) => t == DWFieldType.Numeric || t == DWFieldType.Integer || t == DWFieldType.Decimal || t == DWFieldType.Currency;
+        static bool IsDate(DWFieldType t) => t == DWFieldType.Date || t == DWFieldType.DateTime;
 
         /// <summary>A search value as the field's type; dates in the current culture (or ISO); null/"" is an open end.</summary>
         static IComparable Parse(string v, DWFieldType t)

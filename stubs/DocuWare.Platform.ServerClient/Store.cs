@@ -188,9 +188,8 @@ namespace DocuWare.Platform.ServerClient
             return new DocumentRecord { Id = id, Created = DateTime.Now, StoredBy = user };
         }
 
-        static bool IsNumber(DWFieldType t) => t == DWFieldType.Numeric || t == DWFieldType.Integer || t == DWFieldType.Number;
-        static bool IsDecimal(DWFieldType t) => t == DWFieldType.Decimal || t == DWFieldType.Currency || t == DWFieldType.CurrencyAmount;
-        static bool IsDateTime(DWFieldType t) => t == DWFieldType.DateTime || t == DWFieldType.Datetime || t == DWFieldType.Timestamp;
+        static bool IsNumber(DWFieldType t) => t == DWFieldType.Numeric || t == DWFieldType.Integer;
+        static bool IsDecimal(DWFieldType t) => t == DWFieldType.Decimal || t == DWFieldType.Currency;
 
         /// <summary>A stored value as the typed index field the server returns.</summary>
         static DocumentIndexField ToField(string name, string label, DWFieldType t, ValueRecord v)
@@ -207,7 +206,7 @@ namespace DocuWare.Platform.ServerClient
             else if (IsNumber(t)) { f.ItemElementName = ItemChoiceType.Int; if (!string.IsNullOrEmpty(s)) { var m = decimal.Parse(s, ic); if (m == decimal.Truncate(m) && Math.Abs(m) <= int.MaxValue) f.Item = (int)m; else { f.Item = m; f.ItemElementName = ItemChoiceType.Decimal; } } }
             else if (IsDecimal(t)) { f.ItemElementName = ItemChoiceType.Decimal; if (!string.IsNullOrEmpty(s)) f.Item = decimal.Parse(s, ic); }
             else if (t == DWFieldType.Date) { f.ItemElementName = ItemChoiceType.Date; if (!string.IsNullOrEmpty(s)) f.Item = DateTime.Parse(s, ic).Date; }
-            else if (IsDateTime(t)) { f.ItemElementName = ItemChoiceType.DateTime; if (!string.IsNullOrEmpty(s)) f.Item = DateTime.Parse(s, ic); }
+            else if (t == DWFieldType.DateTime) { f.ItemElementName = ItemChoiceType.DateTime; if (!string.IsNullOrEmpty(s)) f.Item = DateTime.Parse(s, ic); }
             else { f.ItemElementName = t == DWFieldType.Memo ? ItemChoiceType.Memo : ItemChoiceType.String; if (!string.IsNullOrEmpty(s)) f.Item = s; }
             f.IsNull = f.Item == null;
             return f;
@@ -227,7 +226,7 @@ namespace DocuWare.Platform.ServerClient
                     v.Rows = ((DocumentIndexFieldTable)item).Row.Select(r => new RowRecord { Columns = r.ColumnValue.Select(x => new ValueRecord { Name = x.FieldName, Text = x.IsNull ? null : QueryEvaluator.Text(x.Item) }).ToList() }).ToList();
                 else if (IsNumber(cf.Type) || IsDecimal(cf.Type))
                     v.Text = (item is string s ? decimal.Parse(s, NumberStyles.Any, CultureInfo.CurrentCulture) : Convert.ToDecimal(item)).ToString(ic);
-                else if (cf.Type == DWFieldType.Date || IsDateTime(cf.Type))
+                else if (cf.Type == DWFieldType.Date || cf.Type == DWFieldType.DateTime)
                 {
                     var d = item is string s ? DateTime.Parse(s, CultureInfo.CurrentCulture) : Convert.ToDateTime(item);
                     v.Text = cf.Type == DWFieldType.Date ? d.ToString("yyyy-MM-dd", ic) : d.ToString("yyyy-MM-ddTHH:mm:ss", ic);
