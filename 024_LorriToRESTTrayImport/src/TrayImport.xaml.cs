@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.ServiceProcess;
@@ -10,6 +11,7 @@ using System.Windows.Controls;
 using ApplicationData;
 using CGLibs.Serialization.Convertor;
 using DocuWare.Platform.ServerClient;
+using LoggerProject;
 using LorriTo.REST.DocuWareMethods;
 using LorriTo.REST.TI.ImportJobObject;
 using LorriTo.REST.TrayImport.Resources;
@@ -30,39 +32,54 @@ namespace LorriTo.REST.TrayImport
 
         private FileCabinet cabinet;
 
+        /// <summary>
+        /// The window's log writer, wired up by App at start.
+        /// </summary>
+        private static ILogwriter log => LogFactory.GetLogWriter(App.LogId);
+
         public TrayImport()
         {
             InitializeComponent();
-            Shared.SetTip += text => tipText.Text = text;
-            Shared.SetImportJobSource += locs => jobList.ItemsSource = locs;
-            Shared.RefreshImportJob += () => jobList.Items.Refresh();
-            // Every control names its tip resource in Tag; focusing it shows the tip.
-            AddHandler(GotFocusEvent, new RoutedEventHandler((s, e) => { if ((e.OriginalSource as FrameworkElement)?.Tag is string tip) Shared.setTip(tip); }));
-
-            addButton.Content = main.addnew;
-            saveButton.Content = main.savecur;
-            deleteButton.Content = main.deletecur;
-            destBox.ItemsSource = Enum.GetValues(typeof(DestinationType));
-            pageBox.ItemsSource = Enum.GetValues(typeof(UploadPageComparison));
-            updateValueBox.ItemsSource = Enum.GetValues(typeof(IntellixFieldTrust));
-            scheduleBox.ItemsSource = new[] { SchedulerType.None, SchedulerType.Daily, SchedulerType.Recurrent };
-            foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek)))
+            try
             {
-                daysPanel.Children.Add(new CheckBox { Content = Properties.Resources.ResourceManager.GetString(day.ToString().ToLower()), Tag = day, Margin = new Thickness(4) });
-            }
+                Shared.SetTip += text => tipText.Text = text;
+                Shared.SetImportJobSource += locs => jobList.ItemsSource = locs;
+                Shared.RefreshImportJob += () => jobList.Items.Refresh();
+                // Every control names its tip resource in Tag; focusing it shows the tip.
+                AddHandler(GotFocusEvent, new RoutedEventHandler((s, e) => { if ((e.OriginalSource as FrameworkElement)?.Tag is string tip) Shared.setTip(tip); }));
 
-            Shared.restrictForDemo = Shared.use.IsDemo;
-            Shared.deserializeAppData();
-            if (Shared.appdata?.rememberLogin == true && Shared.appdata.creds != null)
-            {
-                hostBox.Text = Shared.appdata.creds.host;
-                unBox.Text = Shared.appdata.creds.un;
-                pwBox.Password = Shared.appdata.creds.pw;
-                orgBox.Text = Shared.appdata.creds.org;
-                winLoginBox.IsChecked = !Shared.appdata.IsDWLogin;
-                rememberBox.IsChecked = true;
+                addButton.Content = main.addnew;
+                saveButton.Content = main.savecur;
+                deleteButton.Content = main.deletecur;
+                startButton.Content = main.startService;
+                stopButton.Content = main.stopService;
+                destBox.ItemsSource = Enum.GetValues(typeof(DestinationType));
+                pageBox.ItemsSource = Enum.GetValues(typeof(UploadPageComparison));
+                updateValueBox.ItemsSource = Enum.GetValues(typeof(IntellixFieldTrust));
+                scheduleBox.ItemsSource = new[] { SchedulerType.None, SchedulerType.Daily, SchedulerType.Recurrent };
+                foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek)))
+                {
+                    daysPanel.Children.Add(new CheckBox { Content = Properties.Resources.ResourceManager.GetString(day.ToString().ToLower()), Tag = day, Margin = new Thickness(4) });
+                }
+
+                Shared.restrictForDemo = Shared.use.IsDemo;
+                Shared.deserializeAppData();
+                if (Shared.appdata?.rememberLogin == true && Shared.appdata.creds != null)
+                {
+                    hostBox.Text = Shared.appdata.creds.host;
+                    unBox.Text = Shared.appdata.creds.un;
+                    pwBox.Password = Shared.appdata.creds.pw;
+                    orgBox.Text = Shared.appdata.creds.org;
+                    winLoginBox.IsChecked = !Shared.appdata.IsDWLogin;
+                    rememberBox.IsChecked = true;
+                }
+                Shared.defaultTip = "docuWareLoginTip";
             }
-            Shared.defaultTip = "docuWareLoginTip";
+            catch (Exception ex)
+            {
+                log?.Log(TraceEventType.Error, string.Format(trayimport.failInitIJWinLog, ex), true);
+                MessageBox.Show($"{trayimport.failInitIJWinDisp}\n{ex.Message}");
+            }
             showServiceStatus();
         }
 
@@ -82,7 +99,10 @@ namespace LorriTo.REST.TrayImport
                 Shared.appdata = Shared.appdata ?? new AppData();
                 Shared.appdata.rememberLogin = rememberBox.IsChecked == true;
                 Shared.appdata.IsDWLogin = winLoginBox.IsChecked != true;
-                Shared.appdata.creds = Shared.appdata.rememberLogin ? new Credentials.Credential(unBox.Text, orgBox.Text, hostBox.Text, pwBox.Password) : null;
+                // Kept whether or not the login is remembered: every saved job carries them for the service.
+                Shared.appdata.creds = Shared.appdata.IsDWLogin
+                    ? new Credentials.Credential(unBox.Text, org.Name, hostBox.Text, pwBox.Password)
+                    : new Credentials.Credential(hostBox.Text, org.Name, true);
                 Shared.serializeAppData();
 
                 List<FileCabinet> cabinets = org.GetFileCabinetsFromFilecabinetsRelation().FileCabinet;
@@ -98,6 +118,7 @@ namespace LorriTo.REST.TrayImport
             }
             catch (Exception ex)
             {
+                log?.Log(TraceEventType.Error, string.Format(login.failToConnectLog, hostBox.Text, ex), true);
                 MessageBox.Show($"{login.failToConnectDisp}\n{ex.Message}");
             }
         }
@@ -112,6 +133,7 @@ namespace LorriTo.REST.TrayImport
             }
             catch (Exception ex)
             {
+                log?.Log(TraceEventType.Error, string.Format(main.failOpenObjectImportJobLog, loc.Name, ex), true);
                 MessageBox.Show($"{main.failOpenObjectImportJobDisp}\n{ex.Message}");
             }
         }
@@ -120,7 +142,8 @@ namespace LorriTo.REST.TrayImport
         {
             if (Shared.savedImportJobs == null)
                 return;
-            showJob(new ImportJob { ID = Shared.savedImportJobs.Select(m => m.ID).DefaultIfEmpty(0).Max() + 1, Name = main.newImportJob });
+            // A new job keeps ID -1 until it is saved.
+            showJob(new ImportJob { Name = main.newImportJob });
         }
 
         private void showJob(ImportJob shown)
@@ -173,6 +196,7 @@ namespace LorriTo.REST.TrayImport
             }
             catch (Exception ex)
             {
+                log?.Log(TraceEventType.Error, string.Format(trayimport.failGetFieldsLog, ex), true);
                 MessageBox.Show($"{trayimport.failGetFieldsDisp}\n{ex.Message}");
             }
         }
@@ -204,13 +228,14 @@ namespace LorriTo.REST.TrayImport
             }
             catch (Exception ex)
             {
+                log?.Log(TraceEventType.Error, string.Format(trayimport.failGetDialogsLog, ex), true);
                 MessageBox.Show($"{trayimport.failGetDialogsDisp}\n{ex.Message}");
             }
         }
 
         /// <summary>
-        /// Copies the rows that are not bound straight to the job (trust rules, fixed values, days)
-        /// back into it.
+        /// Copies the login and the rows that are not bound straight to the job (trust rules, fixed
+        /// values, days) back into it.
         /// </summary>
         private void readJob()
         {
@@ -218,6 +243,16 @@ namespace LorriTo.REST.TrayImport
                 throw new RequiredParamsNotSet(Properties.Resources.properties);
             if (string.IsNullOrWhiteSpace(job.TrayGUID))
                 throw new RequiredParamsNotSet(Properties.Resources.tray);
+            if (job.Destination == DestinationType.FileCabinet && string.IsNullOrWhiteSpace(job.FileCabinetGUID))
+                throw new RequiredParamsNotSet(Properties.Resources.fileCabinet);
+            if (job.Destination == DestinationType.FileCabinet && string.IsNullOrWhiteSpace(job.StoreDialogGUID))
+                throw new RequiredParamsNotSet(Properties.Resources.storeDialog);
+            if (job.Destination == DestinationType.Folder && string.IsNullOrWhiteSpace(job.FolderPath))
+                throw new RequiredParamsNotSet(Properties.Resources.folder);
+
+            // The service connects with the job's own login.
+            job.Creds = Shared.appdata.creds;
+            job.IsWinLogin = !Shared.appdata.IsDWLogin;
 
             if (trustPanel.Children.Count > 0)
             {
@@ -239,6 +274,14 @@ namespace LorriTo.REST.TrayImport
             try
             {
                 readJob();
+                if (job.ID == -1)
+                {
+                    // The service keys the jobs of all organizations by ID alone, so a new job takes
+                    // the next ID of the app-wide counter, past every ID in this organization's list.
+                    job.ID = Math.Max(Shared.appdata.StapleObjectID, Shared.savedImportJobs.Select(m => m.ID).DefaultIfEmpty(0).Max() + 1);
+                    Shared.appdata.StapleObjectID = job.ID + 1;
+                    Shared.serializeAppData();
+                }
                 string path = Shared.updateImportJob(job);
                 Translate.ToXmlFile(job, path);
                 Shared.deserializeObjectLocs();
@@ -279,6 +322,7 @@ namespace LorriTo.REST.TrayImport
             }
             catch (Exception ex)
             {
+                log?.Log(TraceEventType.Error, string.Format(main.failDeleteImportJobLog, loc.Name, ex), true);
                 MessageBox.Show($"{main.failDeleteImportJobDisp}\n{ex.Message}");
             }
         }
@@ -301,6 +345,9 @@ namespace LorriTo.REST.TrayImport
                     text += "\n" + string.Format(trayimport.docsFailed, result.FailedIDs.Split(new[] { " FAILED! =>" }, StringSplitOptions.None).Length - 1);
                 if (Shared.use.IsDemo)
                     text += "\n" + string.Format(trayimport.usesLeft, result.UsesLeft);
+                log?.Log(TraceEventType.Information, $"{run.Name}: {text}", true);
+                if (run.UseDetailedLogging)
+                    log?.Log(TraceEventType.Information, $"{string.Format(trayimport.detailResults, result.ImportedIDs.Split(new[] { ", " }, StringSplitOptions.RemoveEmptyEntries).Length)}\n{result.ImportedIDs}\n{result.SkippedIDs}\n{result.FailedIDs}", true);
                 MessageBox.Show(text);
             }
             catch (RequiredParamsNotSet ex)
@@ -309,7 +356,19 @@ namespace LorriTo.REST.TrayImport
             }
             catch (Exception ex)
             {
+                log?.Log(TraceEventType.Error, string.Format(trayimport.failRunOnceLog, ex), true);
                 MessageBox.Show($"{trayimport.failRunOnceDisp}\n{ex.Message}");
+            }
+        }
+
+        private void selectFolder_Click(object sender, RoutedEventArgs e)
+        {
+            if (job == null)
+                return;
+            using (var dialog = new System.Windows.Forms.FolderBrowserDialog { SelectedPath = job.FolderPath ?? "" })
+            {
+                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                    folderBox.Text = job.FolderPath = dialog.SelectedPath;
             }
         }
 
@@ -325,6 +384,7 @@ namespace LorriTo.REST.TrayImport
             }
             catch (Exception ex)
             {
+                log?.Log(TraceEventType.Error, string.Format(main.failedToStartLog, ex), true);
                 MessageBox.Show($"{main.failStartService}\n{ex.Message}");
             }
             showServiceStatus();
@@ -342,6 +402,7 @@ namespace LorriTo.REST.TrayImport
             }
             catch (Exception ex)
             {
+                log?.Log(TraceEventType.Error, $"{main.failStopService}\n{ex}", true);
                 MessageBox.Show($"{main.failStopService}\n{ex.Message}");
             }
             showServiceStatus();

@@ -179,9 +179,21 @@ namespace LorriTo.REST.TrayImport.Resources {
             }
         }
         
+        internal static string startService {
+            get {
+                return ResourceManager.GetString("startService", resourceCulture);
+            }
+        }
+        
         internal static string stopped {
             get {
                 return ResourceManager.GetString("stopped", resourceCulture);
+            }
+        }
+        
+        internal static string stopService {
+            get {
+                return ResourceManager.GetString("stopService", resourceCulture);
             }
         }
         
