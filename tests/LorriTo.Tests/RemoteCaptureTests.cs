@@ -27,7 +27,7 @@ namespace LorriTo.Tests
 
         public RemoteCaptureTests()
         {
-            Cab = store.Cabinet("Invoices", "FOLDER", "FILENAME", "CUSTOMER", "INVDATE:Date", "SOURCE");
+            Cab = store.Cabinet("Invoices", "FOLDER", "FILENAME", "CUSTOMER:Text:20", "INVDATE:Date", "SOURCE");
             root = Temp("rcroot");
             conn = ServiceConnection.Create(new Uri("http://localhost/DocuWare/Platform"), "admin", "secret", "Org");
         }
@@ -129,13 +129,20 @@ namespace LorriTo.Tests
             Assert.Equal(latest.Id, ((Document)conn.GetFromDocumentForDocumentAsync(id, Cab).Result).GetDocumentFromLatestVersionRelation().Id);
         }
 
+        /// <summary>
+        /// With "only the first N files" and no UpdateStatus subscriber (a service run), the run stops after N
+        /// files; excluded files do not count (the root's files are listed before those of its folders).
+        /// </summary>
         [Fact]
-        public void Import_maps_regex_groups_and_skips_excluded_files()
+        public void Import_maps_regex_groups_skips_excluded_files_and_takes_only_the_first_files()
         {
             Drop(Path.Combine("south", "INV_20240131_ACME.txt"), "x");
-            Drop(Path.Combine("south", "draft_1.txt"), "x");
+            Drop(Path.Combine("south", "INV_20240131_ACME.pdf"), "x");
+            Drop("draft_1.txt", "x");
             var job = Job();
             job.ExcludeRules.Add("draft");
+            job.UseProcessFirst = true;
+            job.ProcessFirst = 1;
             var check = new SimpleRegexCheck { Regex = @"^INV_(\d{8})_(\w+)\." };
             check.Groups.Add(new SimpleGroupMapping { GroupIndex = 1, FieldName = "INVDATE", FieldType = DWFieldType.Date });
             check.Groups.Add(new SimpleGroupMapping { GroupIndex = 2, FieldName = "CUSTOMER", FieldType = DWFieldType.Text });
@@ -146,6 +153,7 @@ namespace LorriTo.Tests
 
             Assert.Equal(1, ir.SuccessCount);
             Assert.Equal(1, ir.SkipCount);
+            Assert.Equal(1, ir.TotalProcessed);
             int doc = Assert.Single(Docs());
             Assert.Equal("ACME", Value(doc, "CUSTOMER"));
             Assert.StartsWith("2024-01-31", Value(doc, "INVDATE"));
@@ -178,6 +186,9 @@ namespace LorriTo.Tests
                 File.WriteAllText(Path.Combine(root, "west", "d.csv"), "\"ACME, Inc\",20240131");
                 Drop(Path.Combine("west", "e.txt"), "x");
                 File.WriteAllText(Path.Combine(root, "west", "e.csv"), "only one column");
+                // The server refuses this one, and the mail carries its long stack trace.
+                Drop(Path.Combine("west", "f.txt"), "x");
+                File.WriteAllText(Path.Combine(root, "west", "f.csv"), "\"A name longer than the field\",20240131");
                 var job = Job();
                 job.UploadCompanionCsv = true;
                 job.CsvDwFields = new List<ImportJob.CSVField>
@@ -190,17 +201,19 @@ namespace LorriTo.Tests
                 ImportResult ir = job.Import(conn, CancellationToken.None, -1, MessageSource.Service);
 
                 Assert.Equal(1, ir.SuccessCount);
-                Assert.Equal(1, ir.FailCount);
+                Assert.Equal(2, ir.FailCount);
                 Assert.Equal("ACME, Inc", Value(Assert.Single(Docs()), "CUSTOMER"));
-                // The error mail goes out from a background task.
-                string mail = "";
-                for (int i = 0; i < 50 && !mail.Contains("admin@example.org"); i++)
+                // The error mails go out from background tasks.
+                string[] mails = new string[0];
+                for (int i = 0; i < 50 && mails.Count(m => m.Contains("admin@example.org")) < 2; i++)
                 {
                     Thread.Sleep(100);
-                    mail = string.Concat(Directory.GetFiles(pickup).Select(File.ReadAllText));
+                    mails = Directory.GetFiles(pickup).Select(File.ReadAllText).ToArray();
                 }
-                Assert.Contains("admin@example.org", mail);
-                Assert.Single(Directory.GetFiles(pickup));
+                Assert.Equal(2, mails.Count(m => m.Contains("admin@example.org")));
+                Assert.Equal(2, Directory.GetFiles(pickup).Length);
+                // SMTP takes lines of at most 998 characters.
+                Assert.DoesNotContain(mails.SelectMany(m => m.Split('\n')), line => line.TrimEnd('\r').Length > 998);
             }
             finally { Directory.Delete(pickup, true); }
         }

@@ -463,20 +463,21 @@ namespace LorriTo.REST.RC.Models.Import
                         if (state == FileState.Upload || state == FileState.Update)
                         {
                             string fileText = filepath.Replace(this.RootDirectory + Path.DirectorySeparatorChar, "");
-                            UpdateStatus?.Invoke(string.Format(Resources.importJob.processingFileShort, iterator++, fileText));
+                            UpdateStatus?.Invoke(string.Format(Resources.importJob.processingFileShort, iterator, fileText));
                             //Process File;
                             MapAndUploadFile(fileText, conn, cab, ir, logto);
                         }
                         else
                         {
                             string fileText = filepath.Replace(this.RootDirectory + Path.DirectorySeparatorChar, "");
-                            UpdateStatus?.Invoke(string.Format(Resources.importJob.skippingFileShort, iterator++, fileText));
+                            UpdateStatus?.Invoke(string.Format(Resources.importJob.skippingFileShort, iterator, fileText));
                             ir.SkipCount++;
                             if (UseDetailLogging && LogSkippedDocs)
                             {
                                 LogFileStateSkipNotice(filepath, state, logto);
                             }
                         }
+                        iterator++;
                         // iterator starts at 1 and grows for each file uploaded or skipped by
                         // state, so with ProcessFirst = 10 the loop stops after 10 such files.
                         // Rule-excluded files do not count toward the limit.
@@ -494,21 +495,21 @@ namespace LorriTo.REST.RC.Models.Import
                         if (state == FileState.Upload || state == FileState.Update)
                         {
                             string fileText = filepath.Replace(this.RootDirectory + Path.DirectorySeparatorChar, "");
-                            UpdateStatus?.Invoke(string.Format(Resources.importJob.processingFileShort, iterator++, fileText));
+                            UpdateStatus?.Invoke(string.Format(Resources.importJob.processingFileShort, iterator, fileText));
                             //Process File;
                             MapAndUploadFile(fileText, conn, cab, ir, logto);
                         }
                         else
                         {
                             string fileText = filepath.Replace(this.RootDirectory + Path.DirectorySeparatorChar, "");
-                            UpdateStatus?.Invoke(string.Format(Resources.importJob.skippingFileShort, iterator++, fileText));
+                            UpdateStatus?.Invoke(string.Format(Resources.importJob.skippingFileShort, iterator, fileText));
                             ir.SkipCount++;
                             if (UseDetailLogging && LogSkippedDocs)
                             {
                                 LogFileStateSkipNotice(filepath, state, logto);
                             }
                         }
-
+                        iterator++;
                         if (UseProcessFirst && iterator > ProcessFirst) { break; }
                     }
                 }

@@ -50,7 +50,7 @@ namespace LorriTo.REST.RC.Models.Mail
         /// </summary>
         public void sendEmail(string body)
         {
-            MailMessage msg = new MailMessage(SenderEmail, RecipientEmail, mailServer.rcSubject, body) { IsBodyHtml = true };
+            MailMessage msg = new MailMessage(SenderEmail, RecipientEmail, mailServer.rcSubject, body) { IsBodyHtml = true, BodyEncoding = System.Text.Encoding.UTF8 };
             SmtpClient client = new SmtpClient(Server, Port)
             {
                 EnableSsl = UseSSL,
