@@ -403,7 +403,7 @@ namespace LorriTo.REST.Stapler.StapleObject
 				// are loaded before merging.
 				for (int i = 0; i < docsToMerge.Count; i++)
 				{
-					docsToMerge[i] = conn.GetFromDocumentForDocumentAsync(docsToMerge[i].Id, tray.Id).Result;
+					docsToMerge[i] = conn.GetFromDocumentForDocumentAsync(docsToMerge[i].Id, tray.Id).Result.Content;
 					docsToMerge[i] = docsToMerge[i].GetDocumentFromSelfRelation();
 				}
 
@@ -421,7 +421,7 @@ namespace LorriTo.REST.Stapler.StapleObject
 					SourceDocId = new List<int> { op.Id },
 					SourceFileCabinetId = tray.Id
 				}).Items[0];
-				stapleresult = conn.GetFromDocumentForDocumentAsync(stapleresult.Id, fc.Id).Result;
+				stapleresult = conn.GetFromDocumentForDocumentAsync(stapleresult.Id, fc.Id).Result.Content;
 				// The originals are deleted before indexing, but their in-memory Field lists are
 				// still read below for the values to copy.
 				if (DeleteOriginals) docsInCabinet.ForEach(m => m.DeleteSelfRelation());
