@@ -170,7 +170,7 @@ namespace Credentials
             RijndaelManaged managed = null;
             try
             {
-                bytes = Encoding.ASCII.GetBytes(value.ToCharArray());
+                bytes = Encoding.UTF8.GetBytes(value.ToCharArray());
                 if (key.Length >= 0x20)
                 {
                     key = key.Substring(0, 0x20);
@@ -254,7 +254,7 @@ namespace Credentials
                 buffer2 = new byte[buffer.Length];
                 new CryptoStream(new MemoryStream(buffer), managed.CreateDecryptor(buffer3, bytIV), CryptoStreamMode.Read).Read(buffer2, 0, buffer2.Length);
                 text = "";
-                foreach (char ch in Encoding.ASCII.GetChars(buffer2))
+                foreach (char ch in Encoding.UTF8.GetChars(buffer2))
                 {
                     if (!Char.IsControl(ch))
                     {
