@@ -221,6 +221,7 @@ namespace LorriTo.REST.Stapler
                 UserControl obUserControl = new stapleObjectUserControl(context);
 
                 userControlGrid.Children.Add(obUserControl);
+                Shared.CurrentInViewer = ObjectType.StapleObject;
 
                 contentGrid.Children[0].Visibility = Visibility.Visible;
                 contentGrid.Children[1].Visibility = Visibility.Hidden;
