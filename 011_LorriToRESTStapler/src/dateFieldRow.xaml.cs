@@ -141,7 +141,7 @@ namespace LorriTo.REST.Stapler
         /// </summary>
         public List<string> GetQueryParams()
         {
-            switch ((DateFilterType)filterType.SelectedItem)
+            switch (filterType.SelectedItem as DateFilterType?)
             {
                 case DateFilterType.equal:
                     return new List<string>() { single.SelectedDate.ToString() }; 
