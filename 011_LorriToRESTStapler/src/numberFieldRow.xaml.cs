@@ -99,7 +99,7 @@ namespace LorriTo.REST.Stapler
         /// </summary>
         public List<string> GetQueryParams()
         {
-            switch ((FilterType)filterType.SelectedItem)
+            switch (filterType.SelectedItem as FilterType?)
             {
                 case FilterType.equal:
                     return new List<string>() { single.Value.ToString() };
