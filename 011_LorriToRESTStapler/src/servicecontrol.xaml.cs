@@ -84,11 +84,29 @@ namespace LorriTo.REST.Stapler
                 System.Threading.Thread.Sleep(250);
                 // Handlers are re-added once per operation because each operation removes them
                 // first; adding without a matching removal would make one click run twice.
-                runService.MouseDown += runService_MouseDown;
-                stopService.MouseDown += stopService_MouseDown;
-                startService.MouseDown += startService_MouseDown;
+                this.Dispatcher.Invoke(() =>
+                {
+                    runService.MouseDown += runService_MouseDown;
+                    stopService.MouseDown += stopService_MouseDown;
+                    startService.MouseDown += startService_MouseDown;
+                });
             }
             catch { }
+        }
+
+        /// <summary>
+        /// Waits while the service is start pending; throws if it ends in any state but running.
+        /// </summary>
+        private void waitForStartResult()
+        {
+            sc.Refresh();
+            while (sc.Status == ServiceControllerStatus.StartPending)
+            {
+                System.Threading.Thread.Sleep(250);
+                sc.Refresh();
+            }
+            if (sc.Status != ServiceControllerStatus.Running)
+                throw new InvalidOperationException(LorriTo.REST.Stapler.Resources.main.failStartService);
         }
 
         /// <summary>
@@ -126,6 +144,7 @@ namespace LorriTo.REST.Stapler
         private async void stopService_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // Stop only acts on a running service; clicks in any other state are ignored.
+            sc.Refresh();
             if (sc.Status == ServiceControllerStatus.Running)
             {
                 await Task.Run(() =>
@@ -134,11 +153,11 @@ namespace LorriTo.REST.Stapler
                     {
                         // Handlers are removed before the stop so further clicks cannot queue
                         // another operation until enableServiceButtons puts them back.
-                        runService.MouseDown -= runService_MouseDown;
-                        stopService.MouseDown -= stopService_MouseDown;
-                        startService.MouseDown -= startService_MouseDown;
                         this.Dispatcher.Invoke(() =>
                         {
+                            runService.MouseDown -= runService_MouseDown;
+                            stopService.MouseDown -= stopService_MouseDown;
+                            startService.MouseDown -= startService_MouseDown;
                             runService.Source = new BitmapImage(new Uri("Images/ServiceOnNo.png", UriKind.Relative));
                             runService.Refresh();
                             startService.Source = new BitmapImage(new Uri("Images/ServiceStartingYes.png", UriKind.Relative));
@@ -175,13 +194,14 @@ namespace LorriTo.REST.Stapler
         /// </summary>
         private async void startService_MouseDown(object sender, MouseButtonEventArgs e)
         {
+            sc.Refresh();
             if (sc.Status == ServiceControllerStatus.Stopped || sc.Status == ServiceControllerStatus.Running)
             {
                 await Task.Run(() =>
                 {
                     try
                     {
-                        // Unlike the stop handler, removing the handlers happens inside the UI
+                        // As in the stop handler, removing the handlers happens inside the UI
                         // dispatch together with the image changes.
                         this.Dispatcher.Invoke(() =>
                         {
@@ -205,8 +225,8 @@ namespace LorriTo.REST.Stapler
                             sc.WaitForStatus(ServiceControllerStatus.Stopped);
                         }
                         sc.Start();
-                        // Blocks without a timeout until the service reports Running.
-                        sc.WaitForStatus(ServiceControllerStatus.Running);
+                        // Blocks until the service is no longer start pending.
+                        waitForStartResult();
                         this.Dispatcher.Invoke(() =>
                         {
                             startService.Source = new BitmapImage(new Uri("Images/ServiceStartingNo.png", UriKind.Relative));
@@ -231,6 +251,7 @@ namespace LorriTo.REST.Stapler
         /// </summary>
         private async void runService_MouseDown(object sender, MouseButtonEventArgs e)
         {
+            sc.Refresh();
             if (sc.Status == ServiceControllerStatus.Stopped)
             {
                 await Task.Run(() =>
@@ -252,7 +273,7 @@ namespace LorriTo.REST.Stapler
                         // If Start throws InvalidOperationException, images and label are reset
                         // from the current status in handleServiceControlError.
                         sc.Start();
-                        sc.WaitForStatus(ServiceControllerStatus.Running);
+                        waitForStartResult();
                         this.Dispatcher.Invoke(() =>
                         {
                             startService.Source = new BitmapImage(new Uri("Images/ServiceStartingNo.png", UriKind.Relative));
