@@ -66,7 +66,7 @@ namespace LorriTo.REST.Stapler
 
                 // Without a saved time the picker shows midnight of today. For example, opening at
                 // 15:42 gives today at 00:00.
-                timePicker.Value = obj?.Schedule?.Time ?? DateTime.Parse(DateTime.Now.ToString("MM/dd/yyyy 12:00:00 AM"));
+                timePicker.Value = obj?.Schedule?.Time ?? DateTime.Today;
             }
             catch (Exception ex)
             {
