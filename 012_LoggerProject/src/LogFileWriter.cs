@@ -25,8 +25,7 @@ namespace LoggerProject
         public LogFileWriter()
         {
             // The thread starts before the chaining constructors set Id, DisplayName or the file
-            // delegate. Until LogFile is non-null, the worker idles, or exits if items are already
-            // queued.
+            // delegate. Until LogFile is non-null, the worker idles and keeps any queued items.
             _watchlog = new Thread((token) => { WatchLogging(cts.Token); }) { IsBackground = true, Priority = ThreadPriority.Lowest };
             _watchlog.Start();
         }
@@ -153,11 +152,16 @@ namespace LoggerProject
                     // Execute items in queue
                     if (Queued.Count > 0)
                     {
-                        // Checked only when items are pending. A null file ends the thread
-                        // permanently, and the items remain queued unwritten.
+                        // Checked only when items are pending. A null file leaves the items queued
+                        // until a file is assigned, or ends the thread once cancellation is requested.
                         if (LogFile == null)
                         {
-                            break;
+                            if (token.IsCancellationRequested)
+                            {
+                                break;
+                            }
+                            Thread.Sleep(100);
+                            continue;
                         }
 
                         Logitem current = null;
