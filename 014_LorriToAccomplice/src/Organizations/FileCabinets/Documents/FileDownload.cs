@@ -23,7 +23,7 @@ namespace LorriTo.Accomplice.Organizations.FileCabinets.Documents
         [DataMember]
         [XmlAttribute]
         [DefaultValue(true)]
-        public bool KeepAnnotations { get; set; }
+        public bool KeepAnnotations { get; set; } = true;
 
         [DataMember]
         [XmlAttribute]
