@@ -10,7 +10,7 @@ namespace LorriTo.Accomplice.Organizations.FileCabinets.Documents
     [DataContract]
     public class FileDownloadResult
     {
-        private TraceSource _source = new TraceSource("LorriTo.Accomplice");
+        private static readonly TraceSource _source = new TraceSource("LorriTo.Accomplice");
 
         public FileDownloadResult() { }
         public FileDownloadResult(string contenttype, byte[] contents, long? contentlength)
