@@ -45,7 +45,7 @@ namespace LorriTo.Accomplice.Security
 
             try
             {
-                strbyte = Encoding.ASCII.GetBytes(settings.value.ToCharArray());
+                strbyte = Encoding.UTF8.GetBytes(settings.value.ToCharArray());
 
                 if (settings.key.Length >= 32)
                 {
@@ -135,7 +135,7 @@ namespace LorriTo.Accomplice.Security
 
                 retVal = "";
 
-                foreach (char _loopChar in Encoding.ASCII.GetChars(encrypt))
+                foreach (char _loopChar in Encoding.UTF8.GetChars(encrypt))
                 {
                     if (!char.IsControl(_loopChar))
                     {
@@ -146,7 +146,7 @@ namespace LorriTo.Accomplice.Security
             }
             catch (Exception)
             {
-
+                throw;
             }
 
             return retVal;
@@ -187,7 +187,7 @@ namespace LorriTo.Accomplice.Security
 
             try
             {
-                strbyte = Encoding.ASCII.GetBytes(value.ToCharArray());
+                strbyte = Encoding.UTF8.GetBytes(value.ToCharArray());
 
                 if (key.Length >= 32)
                 {
@@ -269,7 +269,7 @@ namespace LorriTo.Accomplice.Security
 
                 retVal = "";
 
-                foreach (char _loopChar in Encoding.ASCII.GetChars(encrypt))
+                foreach (char _loopChar in Encoding.UTF8.GetChars(encrypt))
                 {
                     if (!char.IsControl(_loopChar))
                     {
@@ -280,7 +280,7 @@ namespace LorriTo.Accomplice.Security
             }
             catch (Exception)
             {
-
+                throw;
             }
 
             return retVal;
