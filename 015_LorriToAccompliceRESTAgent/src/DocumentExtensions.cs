@@ -63,8 +63,7 @@ namespace LorriTo.Accomplice.RESTAgent
 		}
 
 		/// <summary>
-		/// Same XML as ToStringContent, but the text is encoded with Encoding.Default, not UTF-8.
-		/// Non-ASCII characters can therefore differ from the string-content form.
+		/// Same XML as ToStringContent, with the text encoded as UTF-8 bytes.
 		/// </summary>
 		internal static byte[] ToByteValue(this Document document)
 		{
@@ -83,7 +82,7 @@ namespace LorriTo.Accomplice.RESTAgent
 				serializer.Serialize(xmlwriter, document);
 			}
 
-			return Encoding.Default.GetBytes(writer.ToString());
+			return Encoding.UTF8.GetBytes(writer.ToString());
 		}
 
 		internal static async Task AddMultipartSectionStreamsAsync(this Document document, bool keepannotations, MultipartFormDataContent multipartForm, CancellationToken token, Action<string> actionstatus, bool converttopdf = true)
