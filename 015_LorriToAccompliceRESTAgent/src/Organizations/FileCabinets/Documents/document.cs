@@ -413,7 +413,7 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Documents
                     if (String.IsNullOrWhiteSpace(Document.FileDownloadRelationLink))
                     {
                         var d = await Document.GetDocumentFromSelfRelationAsync();
-                        Document = d;
+                        Document = d.Content;
                     }
                     TraceInformation("GetFileDownload() Create file download request...");
                     var req = new DocuWare.Platform.ServerClient.FileDownload()
