@@ -638,6 +638,10 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets
                 // Reading Result blocks until the post completes. Faults from the request arrive
                 // as an AggregateException, which is handled by the first catch.
                 var isOk = updateresult.Result.IsSuccessStatusCode;
+                if (!isOk)
+                {//error!
+                    throw new AgentException($"Unable to run batch update. statuscode: [{updateresult.Result.StatusCode}]");
+                }
             }
             catch (AggregateException ae)
             {
@@ -648,8 +652,8 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets
                 TraceException(ex);
                 throw new AgentException(ex.Message);
             }
-            // Reached only when no exception was thrown. The status of the post is not passed back
-            // to the caller.
+            // Reached only when no exception was thrown. A failed status raises an AgentException
+            // above; no results are passed back to the caller.
             return null;
         }
 
