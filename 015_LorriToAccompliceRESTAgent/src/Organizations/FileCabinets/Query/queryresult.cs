@@ -193,9 +193,9 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Query
                                     {
                                         if ((field.ItemElementName == DocuWare.Platform.ServerClient.ItemChoiceType.DateTime) | (field.ItemElementName == DocuWare.Platform.ServerClient.ItemChoiceType.Date))
                                         {
-                                            // The short date string is converted back to the
-                                            // DateTime column type, so the time of day is lost.
-                                            newrow[field.FieldName] = ((DateTime)field.Item).ToShortDateString();
+                                            // The DateTime value is stored as is, so the time of
+                                            // day is kept.
+                                            newrow[field.FieldName] = (DateTime)field.Item;
                                         }
                                         else
                                         {
@@ -278,11 +278,11 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Query
                                 }
                                 else
                                 {
-                                    // A failed response without an exception leaves current
-                                    // unchanged, so HasMore stays true and the same page is
-                                    // requested again.
+                                    // A failed response without an exception ends paging, and
+                                    // the pages gathered so far are returned.
                                     if (resultset.Exception != null)
                                         throw resultset.Exception;
+                                    break;
                                 }
 
                             }
