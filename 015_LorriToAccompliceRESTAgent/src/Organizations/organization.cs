@@ -100,6 +100,10 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations
                         {
                             throw new AgentException(result.Exception.Message);
                         }
+                        else
+                        {
+                            throw new AgentException("Unable to retrieve file cabinets. statuscode: [" + result.StatusCode + "]");
+                        }
                     }
 
                     TraceInformation("Returning list of cabinets");
@@ -229,6 +233,10 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations
                         else if (result.Exception != null)
                         {
                             throw new AgentException(result.Exception.Message);
+                        }
+                        else
+                        {
+                            throw new AgentException("Unable to retrieve baskets. statuscode: [" + result.StatusCode + "]");
                         }
                     }
 
