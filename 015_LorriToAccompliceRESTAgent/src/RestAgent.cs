@@ -364,12 +364,11 @@ namespace LorriTo.Accomplice.RESTAgent
         }
 
         /// <summary>
-        /// async void returns at the first await, so Dispose can return before the disconnect
-        /// finishes and its exceptions cannot be caught by the caller.
+        /// Blocks until the disconnect finishes, so its exceptions reach the caller.
         /// </summary>
-        public async void Dispose()
+        public void Dispose()
         {
-            await DisconnectAsync();
+            Disconnect();
         }
     }
 }
