@@ -49,7 +49,7 @@ namespace LorriTo.REST.NM.Models.App
             try
             {
 
-                strbuff = System.Text.Encoding.ASCII.GetBytes(value.ToCharArray());
+                strbuff = System.Text.Encoding.UTF8.GetBytes(value.ToCharArray());
                 if (key.Length >= 32)
                 { 
                     key = key.Substring(0, 32);
@@ -135,7 +135,7 @@ namespace LorriTo.REST.NM.Models.App
                 results = new byte[toEncryptArray.Length];
                 encStream.Read(results, 0, results.Length);
                 clearValue = "";
-                foreach (char ch in System.Text.Encoding.ASCII.GetChars(results))
+                foreach (char ch in System.Text.Encoding.UTF8.GetChars(results))
                 {
                     if (!char.IsControl(ch))
                     {
