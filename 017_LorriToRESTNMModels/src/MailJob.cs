@@ -1199,7 +1199,7 @@ namespace LorriTo.REST.NM.Models
                 };
 
 
-                if (AttachSettings.SendAttachment)
+                if (AttachSettings.SendAttachment && attachmentDocs != null)
                 {
                     // The attachment file name field is looked up on the first document only, so
                     // all attachment documents must share that field layout; -1 when the field is
@@ -1460,7 +1460,7 @@ namespace LorriTo.REST.NM.Models
                 // document for the bad address.
                 if (!exc.Data.Contains("isdynamic"))
                     exc.Data.Add("isdynamic", to != null);
-                throw new Exception(mailJobMain.exCaughtAt + ": sendMessage", exc);
+                throw;
             }
             catch (FormatException exc)
             {
@@ -1472,7 +1472,7 @@ namespace LorriTo.REST.NM.Models
                 // like a rejected recipient.
                 var wrapper = new SmtpFailedRecipientException(exc.Message, to, exc);
                 wrapper.Data.Add("isdynamic", to != null);
-                throw new Exception(mailJobMain.exCaughtAt + ": sendMessage", wrapper);
+                throw wrapper;
             }
             catch (Exception exc)
             {
@@ -1535,7 +1535,7 @@ namespace LorriTo.REST.NM.Models
                 // flag; the address was already added to ed.EmailAddresses before the failure.
                 SmtpFailedRecipientException f = new SmtpFailedRecipientException(message, recipient, exc);
                 f.Data.Add("isdynamic", isdynamic);
-                throw new Exception(mailJobMain.exCaughtAt + ": AddRecipientToMessage", f);
+                throw f;
             }
             catch (Exception exc)
             {
@@ -1656,10 +1656,10 @@ namespace LorriTo.REST.NM.Models
                     var requestPromise = StandardDocument.PostToFileDownloadRelationForStreamAsync(fiD);
                     var response = requestPromise.Result;
                     string FilenameBeforeDupe = (AttachSettings.IncludeAnnotations || AttachSettings.FilePath) ? "AnnotatedDocs.pdf" : response.GetFileNameSafe().Replace("\"", "");
-                    // An empty name field falls back to the downloaded file name without
+                    // An absent or empty name field falls back to the downloaded file name without
                     // extension; repeated names get "[1]", "[2]" and so on before the extension,
                     // e.g. "Inv", "Inv[1]".
-                    string Filename = doc.Fields[fieldIndex].IsNull ? FilenameBeforeDupe.Substring(0, FilenameBeforeDupe.LastIndexOf('.')) : getIndexFieldText(doc.Fields[fieldIndex]);
+                    string Filename = fieldIndex < 0 || doc.Fields[fieldIndex].IsNull ? FilenameBeforeDupe.Substring(0, FilenameBeforeDupe.LastIndexOf('.')) : getIndexFieldText(doc.Fields[fieldIndex]);
 
                     //calc dupes
                     if (!dupes.Keys.Contains(Filename))
