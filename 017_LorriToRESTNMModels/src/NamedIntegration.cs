@@ -107,8 +107,10 @@ namespace LorriTo.REST.NM.Models
 
             if (UseValidFrom)
                 ((DWWebUrlLoginParameters)clearUrl.Parameters).ValidFrom = ValidFrom;
-            if (UseValidDays | UseValidTo)
+            if (UseValidTo)
                 ((DWWebUrlLoginParameters)clearUrl.Parameters).ValidUntil = ValidTo;
+            else if (UseValidDays)
+                ((DWWebUrlLoginParameters)clearUrl.Parameters).ValidUntil = GetValidToFromDays();
 
             if (UseDocID)
                 clearUrl.Parameters.DocId = DocID;
