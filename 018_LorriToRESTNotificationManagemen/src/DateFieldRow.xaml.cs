@@ -214,21 +214,21 @@ namespace LorriTo.REST.NotificationManagement
 				{
 					compareOperator.SelectedIndex = 3;
 				}
-				else if(value[0].Length > 4 && value[0].Substring(0, 4) == "NOT ")
+				else if(value[0].Length >= 4 && value[0].Substring(0, 4) == "NOT ")
 				{
 					compareOperator.SelectedIndex = 1;
-					singleDayDate.SelectedDate = Convert.ToDateTime(value[0].Substring(4));
+					singleDayDate.SelectedDate = ParseDate(value[0].Substring(4));
 				}
 				else
 				{
-					singleDayDate.SelectedDate = Convert.ToDateTime(value[0]);
+					singleDayDate.SelectedDate = ParseDate(value[0]);
 				}
 			}
 			else if (value.Count == 2)
 			{
 				compareOperator.SelectedIndex = 4;
-				rangeOneDate.SelectedDate = Convert.ToDateTime(value[0]);
-				rangeTwoDate.SelectedDate = Convert.ToDateTime(value[1]);
+				rangeOneDate.SelectedDate = ParseDate(value[0]);
+				rangeTwoDate.SelectedDate = ParseDate(value[1]);
 			}
 			else
 			{
@@ -281,6 +281,11 @@ namespace LorriTo.REST.NotificationManagement
 				temp += 4;
 
 			return temp;
+		}
+
+		private DateTime? ParseDate(string s)
+		{
+			return string.IsNullOrEmpty(s) ? (DateTime?)null : Convert.ToDateTime(s);
 		}
 
 	}
