@@ -88,8 +88,11 @@ namespace LorriTo.REST.NotificationManagement
 		{
 			this.numericUpDownText.TextChanged -= numericUpDownText_TextChanged;
 			int num = this.numericUpDownText.SelectionStart - 1;
-			this.numericUpDownText.Text = this.numericUpDownText.Text.Remove(this.numericUpDownText.SelectionStart - 1, 1);
-			this.numericUpDownText.Select(num, 0);
+			if (num >= 0)
+			{
+				this.numericUpDownText.Text = this.numericUpDownText.Text.Remove(num, 1);
+				this.numericUpDownText.Select(num, 0);
+			}
             this.numericUpDownText.TextChanged += numericUpDownText_TextChanged;
 		}
 
