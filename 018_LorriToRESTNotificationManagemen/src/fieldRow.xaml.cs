@@ -103,7 +103,10 @@ namespace LorriTo.REST.NotificationManagement
 			if (numeric)
 			{
 				// BigInteger.Parse accepts only integer text and throws on anything else.
-				numericBox.setNumber(BigInteger.Parse(value));
+				if (!string.IsNullOrEmpty(value))
+				{
+					numericBox.setNumber(BigInteger.Parse(value));
+				}
 			}
 			else if (text)
 			{
@@ -111,7 +114,7 @@ namespace LorriTo.REST.NotificationManagement
 			}
 			else
 			{
-				fieldValueDatepicker.SelectedDate = Convert.ToDateTime(value);
+				fieldValueDatepicker.SelectedDate = string.IsNullOrEmpty(value) ? (DateTime?)null : Convert.ToDateTime(value);
 			}
 		}
 
