@@ -285,6 +285,7 @@ namespace LorriTo.REST.NotificationManagement
             {
                 connectButton.Refresh();
                 connectButton.IsEnabled = false;
+                bool connected = false;
 
                 // A Windows login needs only the host. un and pw are passed as they stand,
                 // possibly null, with the Windows flag set.
@@ -299,6 +300,7 @@ namespace LorriTo.REST.NotificationManagement
                         statusLabel.Text = UI.login.connecting;
                         statusLabel.Refresh();
                         Shared.dwconn = DWMethods.connectToDocuWare(pw, un, host, org, true);
+                        connected = true;
                     }
                 }
                 else
@@ -315,12 +317,13 @@ namespace LorriTo.REST.NotificationManagement
                         statusLabel.Text = UI.login.connecting;
                         statusLabel.Refresh();
                         Shared.dwconn = DWMethods.connectToDocuWare(pw, un, host, org, false);
+                        connected = true;
                     }
                 }
 
-                // The rest runs whenever a connection object exists. Incomplete input only sets a
+                // The rest runs only when this click made a connection. Incomplete input only sets a
                 // message above.
-                if (Shared.dwconn != null)
+                if (connected && Shared.dwconn != null)
                 {
                     // Turns off caching for every later request on this connection.
                     Shared.dwconn.HttpClient.DefaultRequestHeaders.CacheControl = new CacheControlHeaderValue() { NoCache = true };
@@ -335,6 +338,7 @@ namespace LorriTo.REST.NotificationManagement
                     // Records the matching organization and adds every name to the saved list that
                     // fills the combo box on the next start. Names already present are not added
                     // again.
+                    Shared.organizationName = null;
                     foreach (Organization o in Shared.dwconn.Organizations)
                     {
                         if (o.Name == org)
@@ -348,10 +352,11 @@ namespace LorriTo.REST.NotificationManagement
                         }
                     }
 
-                    // When no name matched, the display name falls back to the first organization.
+                    // When no name matched, the name and ID fall back to the first organization.
                     if (String.IsNullOrWhiteSpace(Shared.organizationName))
                     {
                         Shared.organizationName = Shared.dwconn.Organizations[0].Name;
+                        Shared.organizationId = Shared.dwconn.Organizations[0].Id;
                     }
 
                     Shared.appdata.rememberLogin = (bool)rememberLoginCheckbox.IsChecked;
