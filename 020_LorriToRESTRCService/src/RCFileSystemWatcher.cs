@@ -157,6 +157,7 @@ namespace LorriTo.REST.RC.Service
                                 // Enabled through base so that this thread does not cancel and
                                 // join itself, which the overriding EnableRaisingEvents setter
                                 // would do.
+                                base.Path = Path;
                                 base.EnableRaisingEvents = true;
                                 this.OnErrorRecovery($"{Resources.fsw.directory} {Path} {Resources.fsw.hasBeenReconnected} {System.DateTime.Now}");
 
@@ -637,9 +638,10 @@ namespace LorriTo.REST.RC.Service
             try
             {
                 // Keep On Ticking The Timer Since The last Action We took.
+                CancellationToken token = ts.Token;
                 while (true)
                 {
-                    ts.Token.ThrowIfCancellationRequested();
+                    token.ThrowIfCancellationRequested();
                     // Adds one second per loop and ignores time lost in scheduling, so the counter
                     // can lag the wall clock.
                     Thread.Sleep(1000);
