@@ -212,7 +212,10 @@ namespace LorriTo.REST.RemoteCapture
                 if (winloginCheckbox.IsChecked.GetValueOrDefault())
                 {
                     if (string.IsNullOrEmpty(hostTextbox.Text))
+                    {
                         statusLabel.Text = login.enterServer;
+                        return;
+                    }
                     else
                     {
                         statusLabel.Text = login.connecting;
@@ -221,7 +224,10 @@ namespace LorriTo.REST.RemoteCapture
                     }
                 }
                 else if (string.IsNullOrEmpty(pwTextbox.Password) || string.IsNullOrEmpty(unTextbox.Text) || string.IsNullOrEmpty(hostTextbox.Text))
+                {
                     statusLabel.Text = login.finishEnterCreds;
+                    return;
+                }
                 else
                 {
                     statusLabel.Text = login.connecting;
@@ -234,23 +240,26 @@ namespace LorriTo.REST.RemoteCapture
                     // the exception.
                     if (string.IsNullOrEmpty(orgComboBox.Text))
                         orgComboBox.Text = Shared.dwconn.Organizations[0].Name;
+                    bool orgFound = false;
                     foreach (Organization org in Shared.dwconn.Organizations)
                     {
                         if (org.Name == orgComboBox.Text)
                         {
                             Shared.organizationId = org.Id;
                             Shared.organizationName = org.Name;
+                            orgFound = true;
                         }
                         if (!Shared.appdata.organizations.Contains(org.Name))
                         {
                             Shared.appdata.organizations.Add(org.Name);
-                            Shared.organizationId = org.Id;
-                            Shared.organizationName = org.Name;
                         }
                     }
                     // This is the fallback when no returned organization matched the typed name.
-                    if (string.IsNullOrWhiteSpace(Shared.organizationName))
+                    if (!orgFound)
+                    {
+                        Shared.organizationId = Shared.dwconn.Organizations[0].Id;
                         Shared.organizationName = Shared.dwconn.Organizations[0].Name;
+                    }
                     // Both checkboxes are two-state, so IsChecked is never null and .Value does
                     // not throw.
                     Shared.appdata.rememberLogin = rememberLoginCheckbox.IsChecked.Value;
