@@ -23,7 +23,7 @@ namespace LorriTo.REST.RemoteCapture
     {
         /// <summary>
         /// One controller for the service named "RemoteCaptureService" serves every button; its
-        /// Status is cached until Refresh, so reads in this class may lag the real service state.
+        /// Status is cached until Refresh, so each button handler refreshes it before reading.
         /// </summary>
         ServiceController sc = new ServiceController("RemoteCaptureService");
 
@@ -95,11 +95,29 @@ namespace LorriTo.REST.RemoteCapture
                 // Handlers were detached at the start of the action; each is attached exactly once
                 // here, so if an action skipped the detach a repeat would make one click fire
                 // twice.
-                runService.MouseDown += runService_MouseDown;
-                stopService.MouseDown += stopService_MouseDown;
-                startService.MouseDown += startService_MouseDown;
+                Dispatcher.Invoke( new Action( () =>
+                {
+                    runService.MouseDown += runService_MouseDown;
+                    stopService.MouseDown += stopService_MouseDown;
+                    startService.MouseDown += startService_MouseDown;
+                } ) );
             }
             catch { }
+        }
+
+        /// <summary>
+        /// Waits while the service is start pending; throws if it ends in any state but running.
+        /// </summary>
+        private void waitForStartResult()
+        {
+            sc.Refresh();
+            while (sc.Status == ServiceControllerStatus.StartPending)
+            {
+                Thread.Sleep( 250 );
+                sc.Refresh();
+            }
+            if (sc.Status != ServiceControllerStatus.Running)
+                throw new InvalidOperationException( LorriTo.REST.RC.Resources.main.failStartService );
         }
 
         /// <summary>
@@ -139,19 +157,20 @@ namespace LorriTo.REST.RemoteCapture
         /// </summary>
         private async void stopService_MouseDown( object sender, MouseButtonEventArgs e )
         {
+                sc.Refresh();
                 if (sc.Status == ServiceControllerStatus.Running)
                 {
                     await Task.Run( () =>
                     {
                         try
                         {
-                            // These detaches run on the worker thread rather than through
-                            // Dispatcher, unlike the start and run handlers.
-                            runService.MouseDown -= runService_MouseDown;
-                            stopService.MouseDown -= stopService_MouseDown;
-                            startService.MouseDown -= startService_MouseDown;
+                            // These detaches run through Dispatcher, as in the start and run
+                            // handlers.
                             Dispatcher.Invoke( new Action( () =>
                             {
+                                runService.MouseDown -= runService_MouseDown;
+                                stopService.MouseDown -= stopService_MouseDown;
+                                startService.MouseDown -= startService_MouseDown;
                                 runService.Source = new BitmapImage( new Uri( @"Images/ServiceOnNo.png", UriKind.Relative ) );
                                 runService.Refresh();
                                 startService.Source = new BitmapImage( new Uri( @"Images/ServiceStartingYes.png", UriKind.Relative ) );
@@ -186,6 +205,7 @@ namespace LorriTo.REST.RemoteCapture
         {
                 // Serves as restart: a running service is stopped first, a stopped one is just
                 // started; pending states are ignored.
+                sc.Refresh();
                 if (sc.Status == ServiceControllerStatus.Stopped || sc.Status == ServiceControllerStatus.Running)
                 {
                     await Task.Run( () =>
@@ -215,7 +235,7 @@ namespace LorriTo.REST.RemoteCapture
                                 sc.WaitForStatus( ServiceControllerStatus.Stopped );
                             }
                             sc.Start();
-                            sc.WaitForStatus( ServiceControllerStatus.Running );
+                            waitForStartResult();
                             Dispatcher.Invoke( new Action( () =>
                             {
                                 startService.Source = new BitmapImage( new Uri( @"Images/ServiceStartingNo.png", UriKind.Relative ) );
@@ -242,6 +262,7 @@ namespace LorriTo.REST.RemoteCapture
         /// </summary>
         private async void runService_MouseDown( object sender, MouseButtonEventArgs e )
         {
+                sc.Refresh();
                 if (sc.Status == ServiceControllerStatus.Stopped)
                 {
                     await Task.Run( () =>
@@ -261,7 +282,7 @@ namespace LorriTo.REST.RemoteCapture
                                 servStatusLabel.Refresh();
                             } ) );
                             sc.Start();
-                            sc.WaitForStatus( ServiceControllerStatus.Running );
+                            waitForStartResult();
                             Dispatcher.Invoke( new Action( () =>
                             {
                                 startService.Source = new BitmapImage( new Uri( @"Images/ServiceStartingNo.png", UriKind.Relative ) );
