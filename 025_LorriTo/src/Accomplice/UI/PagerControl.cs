@@ -189,6 +189,10 @@ namespace LorriTo.Accomplice.UI
             MessageBox.Show(ex.Message);
           }
         }
+        else if (_viewercontrol != null && _page != null)
+        {
+          _viewercontrol.ViewImage = await _page.GetPageAsImageAsync(_annotationcontrol.Checked);
+        }
       }
       catch (Exception ex)
       {
@@ -243,6 +247,10 @@ namespace LorriTo.Accomplice.UI
             MessageBox.Show(ex.Message);
           }
         }
+        else if (_viewercontrol != null && _page != null)
+        {
+          _viewercontrol.ViewImage = await _page.GetPageAsImageAsync(_annotationcontrol.Checked);
+        }
       }
       catch (Exception ex)
       {
@@ -289,6 +297,10 @@ namespace LorriTo.Accomplice.UI
             MessageBox.Show(ex.Message);
           }
         }
+        else if (_viewercontrol != null && _page != null)
+        {
+          _viewercontrol.ViewImage = await _page.GetPageAsImageAsync(_annotationcontrol.Checked);
+        }
       }
       catch (Exception ex)
       {
@@ -334,6 +346,10 @@ namespace LorriTo.Accomplice.UI
           {
             MessageBox.Show(ex.Message);
           }
+        }
+        else if (_viewercontrol != null && _page != null)
+        {
+          _viewercontrol.ViewImage = await _page.GetPageAsImageAsync(_annotationcontrol.Checked);
         }
       }
       catch (Exception ex)
