@@ -258,11 +258,12 @@ namespace LorriTo.Workflows.Classification.Management.Lists
             {
                 // Answering No keeps the current rules, and the imported rules are appended after
                 // them. An empty or null list skips the question.
+                var replaceList = false;
                 if (Classifications != null
                     && Classifications.Count > 0
                     && MessageBox.Show(this, "Replace entire list with import?", "Overwrite list?", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
-                    Classifications = new List<Models.Classification>();
+                    replaceList = true;
                 }
 
                 var itemsToImport = new List<LorriTo.Workflows.Classification.Models.Classification>();
@@ -383,13 +384,18 @@ namespace LorriTo.Workflows.Classification.Management.Lists
                 // empty, so only the grid is rebuilt.
                 if (itemsToImport != null)
                 {
-                    if (this.Classifications == null)
+                    if (this.Classifications == null || (replaceList && itemsToImport.Count > 0))
                     {
                         this.Classifications = new List<Models.Classification>();
                     }
 
                     foreach (var item in itemsToImport)
                     {
+                        if (!string.IsNullOrWhiteSpace(item.Id) && this.Classifications.Any(m => m.Id == item.Id))
+                        {
+                            item.Id = Guid.NewGuid().ToString();
+                        }
+
                         this.Classifications.Add(item);
                     }
                 }
