@@ -437,7 +437,7 @@ namespace LorriTo.Workflows.Classification.Management
             var currentHash = SettingsHash.Create(this.Settings);
             // Any difference from the last loaded or saved state triggers the prompt. Answering No
             // closes without saving, and closing is never cancelled here.
-            if (!this.originalhash.Equals(currentHash))
+            if (this.originalhash != null && !this.originalhash.Equals(currentHash))
             {
                 if (MessageBox.Show(this, "You have unsaved changes. Do you want to save them now?", "Confirm",
                         MessageBoxButtons.YesNo) == DialogResult.Yes) saveToolStripMenuItem_Click(sender, e);
