@@ -51,6 +51,17 @@ namespace LorriTo.Workflows.Classification.Models
 				ts.TraceEvent(TraceEventType.Error, 0, DateTime.UtcNow.ToString() + " - " + ex.Message + "\n" + ex.StackTrace);
 			}
 		}
+		private static string DecodeText(byte[] bytes)
+		{
+			try
+			{
+				return new UTF8Encoding(false, true).GetString(bytes);
+			}
+			catch (DecoderFallbackException)
+			{
+				return Encoding.Default.GetString(bytes);
+			}
+		}
 
 		#endregion
 
@@ -111,7 +122,7 @@ namespace LorriTo.Workflows.Classification.Models
 				return null;
 			}
 
-			return Encrypt(System.Text.Encoding.Default.GetBytes(value), secret);
+			return Encrypt(System.Text.Encoding.UTF8.GetBytes(value), secret);
 		}
 
 		/// <summary>
@@ -422,7 +433,7 @@ namespace LorriTo.Workflows.Classification.Models
 
 						
 						// convert decode bytes back into unicode string
-						strDecrypted = Encoding.Default.GetString(bytDecrypted);
+						strDecrypted = DecodeText(bytDecrypted);
 
 						if (!skipcontrolcharclear)
 						{
