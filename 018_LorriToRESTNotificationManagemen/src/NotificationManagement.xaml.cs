@@ -151,9 +151,8 @@ namespace LorriTo.REST.NotificationManagement
                             servStatusLabel.Refresh();
                         });
                         sc.Start();
-                        // WaitForStatus has no timeout here, so the window's construction blocks
-                        // until the service reports Running.
-                        sc.WaitForStatus(ServiceControllerStatus.Running);
+                        // The window's construction blocks while the service is start pending.
+                        waitForStartResult();
                         this.Dispatcher.Invoke(() =>
                         {
                             startService.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("Images/ServiceStartingNo.png", UriKind.Relative));
@@ -1705,6 +1704,21 @@ namespace LorriTo.REST.NotificationManagement
         }
 
         /// <summary>
+        /// Waits while the service is start pending; throws if it ends in any state but running.
+        /// </summary>
+        private void waitForStartResult()
+        {
+            sc.Refresh();
+            while (sc.Status == ServiceControllerStatus.StartPending)
+            {
+                Thread.Sleep(250);
+                sc.Refresh();
+            }
+            if (sc.Status != ServiceControllerStatus.Running)
+                throw new InvalidOperationException(main.failStartService);
+        }
+
+        /// <summary>
         /// Handles the icons after there was an error controlling the service
         /// </summary>
         private void handleServiceControlError()
@@ -1752,6 +1766,7 @@ namespace LorriTo.REST.NotificationManagement
             {
                 // Does nothing unless the service is Running. The handlers are still reattached at
                 // the end in every case.
+                sc.Refresh();
                 if (sc.Status == ServiceControllerStatus.Running)
                 {
                     runService.MouseDown -= runService_MouseDown;
@@ -1799,6 +1814,7 @@ namespace LorriTo.REST.NotificationManagement
             {
                 // Restart acts only from Stopped or Running. Pending or paused states are left
                 // alone, and the handlers are still reattached at the end.
+                sc.Refresh();
                 if (sc.Status == ServiceControllerStatus.Stopped || sc.Status == ServiceControllerStatus.Running)
                 {
                     this.Dispatcher.Invoke(() =>
@@ -1825,7 +1841,7 @@ namespace LorriTo.REST.NotificationManagement
                         sc.WaitForStatus(ServiceControllerStatus.Stopped);
                     }
                     sc.Start();
-                    sc.WaitForStatus(ServiceControllerStatus.Running);
+                    waitForStartResult();
                     this.Dispatcher.Invoke(() =>
                     {
                         startService.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("Images/ServiceStartingNo.png", UriKind.Relative));
@@ -1856,6 +1872,7 @@ namespace LorriTo.REST.NotificationManagement
             {
                 // Does nothing unless the service is Stopped. The handlers are still reattached at
                 // the end in every case.
+                sc.Refresh();
                 if (sc.Status == ServiceControllerStatus.Stopped)
                 {
                     this.Dispatcher.Invoke(() =>
@@ -1873,8 +1890,8 @@ namespace LorriTo.REST.NotificationManagement
                     });
 
                     sc.Start();
-                    // Blocks without a timeout until the service reports Running.
-                    sc.WaitForStatus(ServiceControllerStatus.Running);
+                    // Blocks until the service is no longer start pending.
+                    waitForStartResult();
 
                     this.Dispatcher.Invoke(() =>
                     {
