@@ -14,10 +14,10 @@ namespace LorriTo.Tests
         [Fact]
         public void CredentialStoresEncryptedAndReadsBackPlain()
         {
-            var c = new Credentials.Credential("user", "org", "host", "secret");
-            Assert.NotEqual("secret", c.PW);
+            var c = new Credentials.Credential("user", "org", "host", "sécret");
+            Assert.NotEqual("sécret", c.PW);
             var copy = new Credentials.Credential { PW = c.PW, UN = c.UN, ORG = c.ORG, HOST = c.HOST };
-            Assert.Equal(new[] { "user", "org", "host", "secret" }, new[] { copy.un, copy.org, copy.host, copy.pw });
+            Assert.Equal(new[] { "user", "org", "host", "sécret" }, new[] { copy.un, copy.org, copy.host, copy.pw });
         }
 
         private static void WaitFor(Func<bool> done)
