@@ -28,9 +28,7 @@ namespace LorriTo.Workflows.Classification.Management
 
       builder.Append(Translate.ToXml(newsettings));
 
-      // Encoding.Default is the system code page, so the same settings can hash differently on
-      // machines with different code pages.
-      byte[] data = System.Text.Encoding.Default.GetBytes(builder.ToString());
+      byte[] data = System.Text.Encoding.UTF8.GetBytes(builder.ToString());
       string hash;
       using (var sha = SHA256.Create())
       {
