@@ -23,7 +23,7 @@ namespace LorriTo.Tests
     public class ClassificationTests : IDisposable
     {
         const string Uri = "http://localhost/DocuWare/Platform";
-        readonly TestStore store = new TestStore().User("admin", "secret").Organization("Org");
+        readonly TestStore store = new TestStore().User("admin", "sécret").Organization("Org");
         readonly string cab, search, result;
 
         public ClassificationTests()
@@ -39,7 +39,7 @@ namespace LorriTo.Tests
         ClassificationSettings Settings(Schedule schedule)
         {
             var settings = new ClassificationSettings();
-            var connection = new Connection { Name = "Test", Uri = Uri, UserName = "admin", Password = new SecurityString("secret"), Proxy = new ConnectionProxy() };
+            var connection = new Connection { Name = "Test", Uri = Uri, UserName = "admin", Password = new SecurityString("sécret"), Proxy = new ConnectionProxy() };
             settings.Connections.Add(connection);
             settings.Tasks.Add(new ClassificationTask
             {
@@ -130,7 +130,7 @@ namespace LorriTo.Tests
             Translate.ToXmlFile(settings, file);
             var read = Translate.FromXmlFile<ClassificationSettings>(file);
 
-            Assert.Equal("secret", read.Connections[0].Password.GetDecryptedValue());
+            Assert.Equal("sécret", read.Connections[0].Password.GetDecryptedValue());
             Assert.Equal(Uri, read.Connections[0].Uri);
             Assert.Equal("pw2", read.Connections[1].Password.GetDecryptedValue());
             Assert.Equal("proxy", read.Connections[1].Proxy.Password.GetDecryptedValue());
