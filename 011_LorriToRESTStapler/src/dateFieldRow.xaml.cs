@@ -213,15 +213,15 @@ namespace LorriTo.REST.Stapler
                 {
                     filterType.SelectedItem = DateFilterType.notempty;
                 }
-                else if (value[0].Length > 4 && value[0].Substring(0, 4) == "NOT ")
+                else if (value[0].Length >= 4 && value[0].Substring(0, 4) == "NOT ")
                 {
                     filterType.SelectedItem = DateFilterType.notequal;
-                    single.SelectedDate = Convert.ToDateTime(value[0].Substring(4));
+                    single.SelectedDate = ParseDate(value[0].Substring(4));
                 }
                 else
                 {
                     filterType.SelectedItem = DateFilterType.equal;
-                    single.SelectedDate = Convert.ToDateTime(value[0]);
+                    single.SelectedDate = ParseDate(value[0]);
                 }
             }
             else if(value.Count == 2)
@@ -230,18 +230,18 @@ namespace LorriTo.REST.Stapler
                 if(value[1] == null)
                 {
                     filterType.SelectedItem = DateFilterType.after;
-                    single.SelectedDate = Convert.ToDateTime(value[0]);
+                    single.SelectedDate = ParseDate(value[0]);
                 }
                 else if (value[0] == null)
                 {
                     filterType.SelectedItem = DateFilterType.before;
-                    single.SelectedDate = Convert.ToDateTime(value[1]);
+                    single.SelectedDate = ParseDate(value[1]);
                 }
                 else
                 {
                     filterType.SelectedItem = DateFilterType.between;
-                    rangeOne.SelectedDate = Convert.ToDateTime(value[0]);
-                    rangeTwo.SelectedDate = Convert.ToDateTime(value[1]);
+                    rangeOne.SelectedDate = ParseDate(value[0]);
+                    rangeTwo.SelectedDate = ParseDate(value[1]);
                 }
             }
             else
@@ -279,6 +279,11 @@ namespace LorriTo.REST.Stapler
             }
             // Marks the row as used so GenerateSearchCondition includes the restored condition.
             IsChecked = true;
+        }
+
+        private static DateTime? ParseDate(string s)
+        {
+            return string.IsNullOrEmpty(s) ? (DateTime?)null : Convert.ToDateTime(s);
         }
 
         protected bool SetField<T>(ref T field, T value, string propertyName)
