@@ -147,15 +147,15 @@ namespace LorriTo.REST.Stapler
                 {
                     filterType.SelectedItem = FilterType.notempty;
                 }
-                else if (value[0].Length > 4 && value[0].Substring(0, 4) == "NOT ")
+                else if (value[0].Length >= 4 && value[0].Substring(0, 4) == "NOT ")
                 {
                     filterType.SelectedItem = FilterType.notequal;
-                    single.Value = Convert.ToDouble(value[0].Substring(4)).ToString();
+                    single.Value = ParseNumber(value[0].Substring(4));
                 }
                 else
                 {
                     filterType.SelectedItem = FilterType.equal;
-                    single.Value = Convert.ToDouble(value[0]).ToString();
+                    single.Value = ParseNumber(value[0]);
                 }
             }
             else if (value.Count == 2)
@@ -163,11 +163,16 @@ namespace LorriTo.REST.Stapler
                 // Two entries always restore as between, since this row has no after or before
                 // filter.
                 filterType.SelectedItem = FilterType.between;
-                rangeOne.Value = Convert.ToDouble(value[0]).ToString();
-                rangeTwo.Value = Convert.ToDouble(value[1]).ToString();
+                rangeOne.Value = ParseNumber(value[0]);
+                rangeTwo.Value = ParseNumber(value[1]);
             }
             // Marks the row as used so GenerateSearchCondition includes the restored condition.
             IsChecked = true;
+        }
+
+        private static string ParseNumber(string s)
+        {
+            return string.IsNullOrEmpty(s) ? "" : Convert.ToDouble(s).ToString();
         }
 
         protected bool SetField<T>(ref T field, T value, string propertyName)
