@@ -92,7 +92,7 @@ namespace LorriTo.REST.TrayImport
 
                 tipText.Text = string.Format(login.connecting, hostBox.Text);
                 Shared.dwconn = DWMethods.connectToDocuWare(pwBox.Password, unBox.Text, hostBox.Text, orgBox.Text, winLoginBox.IsChecked == true);
-                Organization org = Shared.dwconn.Organizations.First();
+                Organization org = Shared.dwconn.Organizations.FirstOrDefault(o => o.Name == orgBox.Text) ?? Shared.dwconn.Organizations.First();
                 Shared.organizationId = org.Id;
                 Shared.organizationName = org.Name;
 
