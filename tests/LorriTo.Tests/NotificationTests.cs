@@ -222,6 +222,20 @@ namespace LorriTo.Tests
         }
 
         [Fact]
+        public void AttachmentWithoutANameFieldKeepsItsFileName()
+        {
+            int smith = Doc("NAME=Smith", "EMAIL=a@example.test");
+            store.File(cab, smith, "invoice.pdf", Pdf(1));
+            var job = Job();
+            job.AttachSettings = new Attach { SendAttachment = true, Standard = true, AttachFieldName = "", IncludeAnnotations = false };
+
+            RunResults results = service.RunJob(job);
+
+            Assert.Null(results.Error);
+            Attached(File.ReadAllText(Directory.GetFiles(Path.Combine(dir, "mail")).Single()), "invoice.pdf");
+        }
+
+        [Fact]
         public void FixedFileIsAttachedAlone()
         {
             Doc("NAME=Smith", "EMAIL=a@example.test");
@@ -281,6 +295,7 @@ namespace LorriTo.Tests
             string report = results.PrintReport(true);
             Assert.Contains($"{mailJobMain.failedToSend} [not an address]", report);
             Assert.Contains($"{mailJobMain.emailForDocids} [{bad}]", report);
+            Assert.Contains(string.Format(mailJobMain.badEmailAddress, "not an address") + $"{Environment.NewLine}DWDOCID:[{bad}]", report);
             Assert.Equal("NEW", store.Value(cab, bad, "STATUS"));
             Assert.Empty(Mails());
         }
