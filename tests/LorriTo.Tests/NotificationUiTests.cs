@@ -108,6 +108,21 @@ namespace LorriTo.Tests
         }
 
         [Fact]
+        public void ValidDaysCountFromTheMailNotFromTheSave()
+        {
+            // The editor stores ValidTo as the save time plus the days; a mail sent 30 days later
+            // must still carry a link valid for 7 days.
+            var integration = Integration(IntegrationType.VIEWER);
+            integration.UseValidDays = true;
+            integration.ValidDays = 7;
+            integration.ValidTo = DateTime.Now.AddDays(-23);
+
+            var q = Query(integration.GetUrl().Url);
+
+            Assert.InRange(DateTime.Parse(q["vu"]), DateTime.Now.AddDays(7).AddMinutes(-1), DateTime.Now.AddDays(7).AddMinutes(1));
+        }
+
+        [Fact]
         public void PassphraseHidesTheLinkParameters()
         {
             var integration = Integration(IntegrationType.VIEWER);
