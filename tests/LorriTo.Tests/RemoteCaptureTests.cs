@@ -248,6 +248,28 @@ namespace LorriTo.Tests
             Assert.Equal(1, done.Last().ir.SuccessCount);
         }
 
+        /// <summary>A watch enabled before its folder exists watches the folder once the keep-alive finds it.</summary>
+        [Fact]
+        public void Watcher_started_before_its_folder_exists_sees_files_dropped_after_the_folder_appears()
+        {
+            string folder = Path.Combine(root, "later");
+            var seen = new List<string>();
+            var reconnected = new ManualResetEventSlim();
+            using (var watcher = new RCFileSystemWatcher(folder))
+            {
+                watcher.Created += (s, e) => { lock (seen) seen.Add(e.Name); };
+                watcher.ErrorRecoveryEvent += d => reconnected.Set();
+                watcher.EnableRaisingEvents = true;
+                Directory.CreateDirectory(folder);
+                Assert.True(reconnected.Wait(20000));
+                // Past the rescan that follows the reconnect, so only a live event reports the file.
+                Thread.Sleep(1000);
+                File.WriteAllText(Path.Combine(folder, "new.txt"), "x");
+                for (int i = 0; i < 50 && !seen.Contains("new.txt"); i++) Thread.Sleep(100);
+                lock (seen) Assert.Contains("new.txt", seen);
+            }
+        }
+
         [Fact]
         public void Scheduler_intervals()
         {
