@@ -624,7 +624,7 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets
             }
         }
 
-        #region KIWI - 618, BatchUpdate support
+        #region BatchUpdate support
 
         /// <summary>
         /// Converts the request to the platform's batch update form and posts it against this
@@ -678,6 +678,6 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets
             return new Metadata.batchupdateprocess();
         }
 
-        #endregion KIWI - 618, BatchUpdate support
+        #endregion BatchUpdate support
     }
 }
