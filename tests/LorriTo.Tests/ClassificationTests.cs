@@ -17,8 +17,8 @@ using DW = DocuWare.Platform.ServerClient;
 namespace LorriTo.Tests
 {
     /// <summary>
-    /// Classification: one pass of a task (CL2, ClassifierTask) and the classifier that loads the settings and arms
-    /// the schedules (CL1), against the document-server stand-in.
+    /// Classification: one pass of a task (ClassifierTask) and the classifier that loads the settings and arms
+    /// the schedules, against the document-server stand-in.
     /// </summary>
     public class ClassificationTests : IDisposable
     {

@@ -22,7 +22,7 @@ namespace LorriTo.Tests
     /// </summary>
     public class ManagementTests
     {
-        // CL3: the management window loads the settings file, the task editor embedded in it connects to the
+        // The management window loads the settings file, the task editor embedded in it connects to the
         // store, fills the task, Apply and File > Save write the file, and the classifier's reader gets it back.
         [Fact]
         public void TaskEditorSettingsAreSavedAsTheClassifierReadsThem()

@@ -17,7 +17,7 @@ using Xunit;
 namespace LorriTo.Tests
 {
     /// <summary>
-    /// Remote capture: the import run (RC2, ImportJob.Import) and the service (RC1) against the document-server stand-in.
+    /// Remote capture: the import run (ImportJob.Import) and the service against the document-server stand-in.
     /// </summary>
     public class RemoteCaptureTests : IDisposable
     {

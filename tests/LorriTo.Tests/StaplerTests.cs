@@ -17,8 +17,8 @@ using Xunit;
 namespace LorriTo.Tests
 {
     /// <summary>
-    /// Stapler: the stapling run (ST2, StapleObj.RunJob) against the document-server stand-in and the
-    /// service (ST1) loading the saved jobs.
+    /// Stapler: the stapling run (StapleObj.RunJob) against the document-server stand-in and the
+    /// service loading the saved jobs.
     /// </summary>
     public class StaplerTests : IDisposable
     {

@@ -17,8 +17,8 @@ using Xunit;
 namespace LorriTo.Tests
 {
     /// <summary>
-    /// Tray import: the import run (TI1 tray to cabinet, TI2 tray to folder, ImportJob.Import) against the
-    /// document-server stand-in, the trial counter it draws on, and the service (TI3) loading saved jobs.
+    /// Tray import: the import run (tray to cabinet, tray to folder, ImportJob.Import) against the
+    /// document-server stand-in, the trial counter it draws on, and the service loading saved jobs.
     /// </summary>
     public class TrayImportTests : IDisposable
     {
