@@ -5,8 +5,8 @@ using System.Net;
 using DocuWare.Platform.ServerClient;
 using DocuWare.Services.Http.Client;
 using Xunit;
-using NM = LorriTo.REST.NM.DWMethods.DWMethods;
-using ST = LorriTo.REST.DocuWareMethods.DWMethods;
+using NMMethods = LorriTo.REST.NM.DWMethods.DWMethods;
+using StaplerMethods = LorriTo.REST.DocuWareMethods.DWMethods;
 
 namespace LorriTo.Tests
 {
@@ -20,8 +20,8 @@ namespace LorriTo.Tests
         {
             using (Store())
             {
-                Assert.Equal("Org", ST.connectToDocuWare("s3cret", "clerk", "http://localhost", "Org", false).Organizations.Single().Name);
-                var e = Assert.Throws<Exception>(() => ST.connectToDocuWare("wrong", "clerk", "http://localhost", "", false));
+                Assert.Equal("Org", StaplerMethods.connectToDocuWare("s3cret", "clerk", "http://localhost", "Org", false).Organizations.Single().Name);
+                var e = Assert.Throws<Exception>(() => StaplerMethods.connectToDocuWare("wrong", "clerk", "http://localhost", "", false));
                 Assert.Equal(HttpStatusCode.Unauthorized, Assert.IsType<HttpClientRequestException>(e.InnerException).StatusCode);
             }
         }
@@ -31,8 +31,8 @@ namespace LorriTo.Tests
         {
             using (Store())
             {
-                Assert.Equal("Org", NM.connectToDocuWare("s3cret", "clerk", "http://localhost", "", false).Organizations.Single().Name);
-                var e = Assert.Throws<Exception>(() => NM.connectToDocuWare("wrong", "clerk", "http://localhost", "Org", false));
+                Assert.Equal("Org", NMMethods.connectToDocuWare("s3cret", "clerk", "http://localhost", "", false).Organizations.Single().Name);
+                var e = Assert.Throws<Exception>(() => NMMethods.connectToDocuWare("wrong", "clerk", "http://localhost", "Org", false));
                 Assert.Equal(HttpStatusCode.Unauthorized, Assert.IsType<HttpClientRequestException>(e.InnerException).StatusCode);
             }
         }
@@ -48,9 +48,9 @@ namespace LorriTo.Tests
                 store.Document(cab, "COMPANY=Acme", "DATE=" + DateTime.Today.AddDays(-30).ToString("yyyy-MM-dd"));
                 store.Document(cab, "COMPANY=Other", "DATE=" + DateTime.Today.ToString("yyyy-MM-dd"));
 
-                var conn = NM.connectToDocuWare("s3cret", "clerk", "http://localhost", "Org", false);
-                var dialog = NM.getDialogFromId(conn.GetFileCabinet(cab).GetFileCabinetFromSelfRelation(), dlg);
-                var conditions = NM.ConvertExpressionConditions(new List<DialogExpressionCondition>
+                var conn = NMMethods.connectToDocuWare("s3cret", "clerk", "http://localhost", "Org", false);
+                var dialog = NMMethods.getDialogFromId(conn.GetFileCabinet(cab).GetFileCabinetFromSelfRelation(), dlg);
+                var conditions = NMMethods.ConvertExpressionConditions(new List<DialogExpressionCondition>
                 {
                     DialogExpressionCondition.Create("COMPANY", "ac*"),
                     new DialogExpressionCondition { DBName = "DATE", Value = new List<string> { "7", null, null } },
