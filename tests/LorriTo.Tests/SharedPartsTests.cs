@@ -9,7 +9,7 @@ using Xunit;
 namespace LorriTo.Tests
 {
     /// <summary>The shared parts every line rests on: credentials, the log writer, the trial counter.</summary>
-    public class SkeletonTests
+    public class SharedPartsTests
     {
         [Fact]
         public void CredentialStoresEncryptedAndReadsBackPlain()
