@@ -366,17 +366,17 @@ namespace LorriTo.REST.Stapler.StapleObject
 					// KeepSource leaves the originals in the cabinet. All other documents are
 					// downloaded as PDF and uploaded to the tray as new documents. The PDFs
 					// therefore come first in the merge order, followed by the converted files.
-					var docsToConvert = docsInCabinet?.Where(m => m.ContentType == pdftype)?.Select(m => m.Id)?.ToList();
-					if (docsToConvert != null && docsToConvert.Count > 0)
+					var pdfDocIds = docsInCabinet?.Where(m => m.ContentType == pdftype)?.Select(m => m.Id)?.ToList();
+					if (pdfDocIds != null && pdfDocIds.Count > 0)
 					{
 						docsToMerge = new List<Document>();
-						foreach (var toConvertId in docsToConvert)
+						foreach (var pdfDocId in pdfDocIds)
 							docsToMerge.Add(tray.PostToTransferRelationForDocumentsQueryResult(new FileCabinetTransferInfo()
 							{
 								FillIntellix = false,
 								KeepSource = true,
 								SourceFileCabinetId = fc.Id,
-								SourceDocId = new List<int> { toConvertId }
+								SourceDocId = new List<int> { pdfDocId }
 							}).Items[0]);
 					}
 					if (docsToMerge == null) docsToMerge = new List<Document>();
