@@ -25,7 +25,7 @@ namespace LorriTo.REST.Stapler
         public Visibility BetweenVisible
         { get { return _BetweenVisible; } set { this.SetField(ref _BetweenVisible, value, "BetweenVisible"); } }
 
-        public numberFieldRow(string fieldname, string fieldlabel, bool IsInteger)
+        public numberFieldRow(string fieldname, string fieldlabel, bool isCurrency)
         {
             InitializeComponent();
             // The XAML bindings for height, visibility, checkbox and label resolve against this
