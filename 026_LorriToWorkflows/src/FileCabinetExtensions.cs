@@ -31,9 +31,9 @@ namespace LorriTo.Workflows
         {
             return new CabinetField
             {
-                DbName = ((IField)e).DbName,
-                DisplayName = ((IField)e).DisplayName,
-                FieldType = ((IField)e).FieldType,
+                DbName = e.DbName,
+                DisplayName = e.DisplayName,
+                FieldType = e.FieldType,
                 FixedEntry = e.FixedEntry,
                 Length = e.Length,
                 NotEmpty = e.NotEmpty,

@@ -291,7 +291,7 @@ namespace LorriTo.REST.RC.Models.Import
                                             // line throws. The per-event catch logs and emails
                                             // that error.
                                             ServiceConnection conn = GetServiceConnection?.Invoke(ID);
-                                            FileCabinet cab = (conn.GetFileCabinet(FCGuid as string)).GetFileCabinetFromSelfRelation();
+                                            FileCabinet cab = (conn.GetFileCabinet(FCGuid)).GetFileCabinetFromSelfRelation();
                                             // Only the RootDirectory prefix is removed, leaving a
                                             // path relative to the root. Its folder parts then
                                             // line up with MappedFields.
@@ -409,7 +409,7 @@ namespace LorriTo.REST.RC.Models.Import
                 {
                     case ImportType.Folder:
                         {
-                            FileCabinet cab = (conn.GetFileCabinet(FCGuid as string)).GetFileCabinetFromSelfRelation();
+                            FileCabinet cab = (conn.GetFileCabinet(FCGuid)).GetFileCabinetFromSelfRelation();
                             UploadToCabinet(conn, cab, ir, logto);
                             break;
                         }

@@ -144,9 +144,9 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Query
                 {
                     // The dialog must be loaded before its Fields are read, or the column list may
                     // be incomplete.
-                    if (!((ILoadable)resultdialog).IsLoaded)
+                    if (!resultdialog.IsLoaded)
                     {
-                        ((ILoadable)resultdialog).LoadSelf();
+                        resultdialog.LoadSelf();
                     }
 
                     // The document id column is added first and hidden, so each row can be matched
@@ -266,7 +266,7 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Query
                             while (HasMore)
                             {
 
-                                DeserializedHttpResponse<DocumentsQueryResult> resultset = (DeserializedHttpResponse<DocumentsQueryResult>)await current.GetDocumentsQueryResultFromNextRelationAsync();
+                                DeserializedHttpResponse<DocumentsQueryResult> resultset = await current.GetDocumentsQueryResultFromNextRelationAsync();
                                 if (resultset.IsSuccessStatusCode)
                                 {
                                     var nextresult = resultset.Content;
@@ -331,7 +331,7 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Query
                 {
                     if (current != null)
                     {
-                        DeserializedHttpResponse<DocumentsQueryResult> resultset = (DeserializedHttpResponse<DocumentsQueryResult>)await current.GetDocumentsQueryResultFromNextRelationAsync();
+                        DeserializedHttpResponse<DocumentsQueryResult> resultset = await current.GetDocumentsQueryResultFromNextRelationAsync();
                         current = resultset;
                         if (current != null)
                         {
@@ -374,7 +374,7 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Query
                 {
                     if (current != null)
                     {
-                        DeserializedHttpResponse<DocumentsQueryResult> resultset = (DeserializedHttpResponse<DocumentsQueryResult>)await current.GetDocumentsQueryResultFromPrevRelationAsync();
+                        DeserializedHttpResponse<DocumentsQueryResult> resultset = await current.GetDocumentsQueryResultFromPrevRelationAsync();
                         current = resultset;
                         if (current != null)
                         {
@@ -416,7 +416,7 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Query
                 {
                     if (current != null)
                     {
-                        DeserializedHttpResponse<DocumentsQueryResult> resultset = (DeserializedHttpResponse<DocumentsQueryResult>)await current.GetDocumentsQueryResultFromFirstRelationAsync();
+                        DeserializedHttpResponse<DocumentsQueryResult> resultset = await current.GetDocumentsQueryResultFromFirstRelationAsync();
                         current = resultset;
                         if (current != null)
                         {

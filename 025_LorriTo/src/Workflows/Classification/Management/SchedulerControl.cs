@@ -114,8 +114,8 @@ namespace LorriTo.Workflows.Classification.Management
                 // value back and refresh the label. Minutely values outside 2 to 60, or hourly
                 // values outside 1 to 24, make NumericUpDown throw. The catch below then skips
                 // every remaining step.
-                numHourly.Value = (decimal)hschedule.Interval;
-                numMinutely.Value = (decimal)mschedule.Interval;
+                numHourly.Value = hschedule.Interval;
+                numMinutely.Value = mschedule.Interval;
 
                 cbDailyFriday.Checked =  dschedule.IsFriday;
                 cbDailyMonday.Checked =  dschedule.IsMonday;
