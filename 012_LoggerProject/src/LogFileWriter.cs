@@ -304,7 +304,6 @@ namespace LoggerProject
                 {
                     if (cts != null)
                     {
-                        var t = cts.Token; //Just to get a cancellation token
                         if (cts.Token.CanBeCanceled)
                         {
                             try { cts.Cancel(false); }

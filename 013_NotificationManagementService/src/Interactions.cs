@@ -187,9 +187,6 @@ namespace NotificationManagementService
             // replaces the spinner.
             isBusyTask = true;
 
-            //used to get past the not used warning
-            var somestatus = Status;
-
             try
             {
                 //write blank line to clear the console for use of busy effect

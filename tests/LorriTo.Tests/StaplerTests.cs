@@ -88,7 +88,8 @@ namespace LorriTo.Tests
         [Fact]
         public void RunJob_Clip_ClipsEachGroupInTheCabinet()
         {
-            int a1 = Doc("Acme"), a2 = Doc("Acme");
+            Doc("Acme");
+            Doc("Acme");
             var job = Job(ContentMergeOperation.Clip);
             job.TrayId = null;
             var conn = Connect(job);

@@ -60,8 +60,7 @@ namespace LorriTo.REST.Stapler.StapleObject
             string newline_str = Environment.NewLine;
             // The text starts with a line break, so it can be appended straight onto an existing
             // message.
-            string resultshort = $"{newline_str}{SuccessCount} {stapleObject.groupsSuccessfullyMerged}{newline_str}{FailCount} {stapleObject.groupsFailed}";
-            return resultshort;
+            return $"{newline_str}{SuccessCount} {stapleObject.groupsSuccessfullyMerged}{newline_str}{FailCount} {stapleObject.groupsFailed}";
         }
 
         public string GetActionDetailsString(bool isdetailed)

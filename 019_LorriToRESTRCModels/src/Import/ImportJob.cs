@@ -1060,9 +1060,7 @@ namespace LorriTo.REST.RC.Models.Import
                         doc = doc.GetDocumentFromLatestVersionRelation();
                         string fileToCheckout = "";
 
-                        var config1 = conn.EasyCheckOutToFileSystemAsync(cab.Id, doc.Id).ConfigureAwait(false);
-                        var awaiter = config1.GetAwaiter();
-                        var res = awaiter.GetResult();
+                        var res = conn.EasyCheckOutToFileSystemAsync(cab.Id, doc.Id).ConfigureAwait(false).GetAwaiter().GetResult();
                         using (res)
                         {
                             fileToCheckout = res.EncodedFileName;
@@ -1092,9 +1090,7 @@ namespace LorriTo.REST.RC.Models.Import
                             },
                         };
 
-                        var config2 = conn.EasyCheckInFromFileSystemAsync(fileToCheckin, checkInParameters).ConfigureAwait(false);
-                        var awaiter2 = config2.GetAwaiter();
-                        Document newdoc = (Document)awaiter2.GetResult();
+                        Document newdoc = (Document)conn.EasyCheckInFromFileSystemAsync(fileToCheckin, checkInParameters).ConfigureAwait(false).GetAwaiter().GetResult();
 
                         File.Delete(checkoutDir);
                         // The companion is rewritten with the new document id and copy time.

@@ -123,8 +123,7 @@ namespace LorriTo.Workflows.Classification.Models
                     if (!reader.IsEmptyElement)
                     {
                         reader.ReadStartElement();
-                        var value = reader.ReadContentAsString();
-                        this.EncryptedValue = value;
+                        this.EncryptedValue = reader.ReadContentAsString();
                         reader.ReadEndElement();
                     }
                 }
