@@ -14,11 +14,11 @@ namespace DocuWare.Platform.ServerClient
 {
     public class ServiceConnection : HttpClientProxy
     {
-        internal DwStore S;
+        internal DwStore FileStore;
 
         ServiceConnection(Uri uri, string user, string password, string organization, bool windows, HttpMessageHandler handler)
         {
-            S = DwStore.Login(user, password, organization, windows);
+            FileStore = DwStore.Login(user, password, organization, windows);
             HttpClient = handler == null ? new HttpClient() : new HttpClient(handler);
             HttpClient.BaseAddress = uri;
         }
@@ -33,8 +33,8 @@ namespace DocuWare.Platform.ServerClient
         public static Task<ServiceConnection> CreateWithWindowsAuthenticationAsync(Uri uri, ICredentials credentials, string organization = null, DWProductTypes? licenseType = null, HttpClientHandler httpClientHandler = null, ProductInfoHeaderValue[] userAgent = null)
             => Task.Run(() => CreateWithWindowsAuthentication(uri, credentials, organization, licenseType, httpClientHandler, userAgent));
 
-        public Organization[] Organizations => S.Organizations();
-        public ServiceDescription ServiceDescription => new ServiceDescription { Version = S.Version };
+        public Organization[] Organizations => FileStore.Organizations();
+        public ServiceDescription ServiceDescription => new ServiceDescription { Version = FileStore.Version };
         public HttpClientProxy Proxy => this;
         public void Disconnect() { HttpClient.Dispose(); }
         public Task DisconnectAsync() { Disconnect(); return Task.FromResult(0); }
@@ -42,15 +42,15 @@ namespace DocuWare.Platform.ServerClient
 
     public static class ServiceConnectionExtensions
     {
-        public static FileCabinet GetFileCabinet(this ServiceConnection conn, string fileCabinetId) => conn.S.Cabinet(fileCabinetId, false);
+        public static FileCabinet GetFileCabinet(this ServiceConnection conn, string fileCabinetId) => conn.FileStore.Cabinet(fileCabinetId, false);
         public static Task<DeserializedHttpResponse<Document>> GetFromDocumentForDocumentAsync(this ServiceConnection conn, int documentId, string fileCabinetId)
-            => DeserializedHttpResponse<Document>.Run(() => conn.S.Document(fileCabinetId, documentId));
+            => DeserializedHttpResponse<Document>.Run(() => conn.FileStore.Document(fileCabinetId, documentId));
         public static Task<DeserializedHttpResponse<DocumentsQueryResult>> GetFromDocumentsForDocumentsQueryResultAsync(this ServiceConnection conn, string fileCabinetId, string q = null, string sortOrder = null, bool? includefileinfo = null, int? count = null, int? startPosition = null)
-            => DeserializedHttpResponse<DocumentsQueryResult>.Run(() => conn.S.Query(fileCabinetId, null, startPosition ?? 0, count ?? 0));
+            => DeserializedHttpResponse<DocumentsQueryResult>.Run(() => conn.FileStore.Query(fileCabinetId, null, startPosition ?? 0, count ?? 0));
         public static Task<CheckOutResult> EasyCheckOutToFileSystemAsync(this ServiceConnection conn, string fileCabinetId, int documentId)
-            => Task.Run(() => conn.S.CheckOut(fileCabinetId, documentId));
+            => Task.Run(() => conn.FileStore.CheckOut(fileCabinetId, documentId));
         public static Task<DeserializedHttpResponse<Document>> EasyCheckInFromFileSystemAsync(this ServiceConnection conn, FileInfo file, CheckInActionParameters parameters)
-            => DeserializedHttpResponse<Document>.Run(() => conn.S.CheckIn(file, parameters));
+            => DeserializedHttpResponse<Document>.Run(() => conn.FileStore.CheckIn(file, parameters));
     }
 
     public static class DocumentExtensions

@@ -38,16 +38,16 @@ namespace DocuWare.Platform.ServerClient
 
     public class Organization
     {
-        internal DwStore S;
+        internal DwStore FileStore;
         public string Id { get; set; }
         public string Name { get; set; }
         public OrganizationAdditionalInfo AdditionalInfo { get; set; } = new OrganizationAdditionalInfo();
         public string SelfRelationLink { get; set; }
         public string FilecabinetsRelationLink { get; set; }
-        public FileCabinets GetFileCabinetsFromFilecabinetsRelation() => S.Cabinets(Name);
+        public FileCabinets GetFileCabinetsFromFilecabinetsRelation() => FileStore.Cabinets(Name);
         public Task<DeserializedHttpResponse<FileCabinets>> GetFileCabinetsFromFilecabinetsRelationAsync() => DeserializedHttpResponse<FileCabinets>.Run(GetFileCabinetsFromFilecabinetsRelation);
-        public Task<DeserializedHttpResponse<Organization>> GetOrganizationFromSelfRelationAsync() => DeserializedHttpResponse<Organization>.Run(() => S.Organization(Name));
-        public Task<DeserializedHttpResponse<UserInfo>> GetUserInfoFromUserInfoRelationAsync() => DeserializedHttpResponse<UserInfo>.Run(() => S.UserInfo());
+        public Task<DeserializedHttpResponse<Organization>> GetOrganizationFromSelfRelationAsync() => DeserializedHttpResponse<Organization>.Run(() => FileStore.Organization(Name));
+        public Task<DeserializedHttpResponse<UserInfo>> GetUserInfoFromUserInfoRelationAsync() => DeserializedHttpResponse<UserInfo>.Run(() => FileStore.UserInfo());
     }
 
     public class FileCabinets { public List<FileCabinet> FileCabinet { get; set; } = new List<FileCabinet>(); }
@@ -60,13 +60,13 @@ namespace DocuWare.Platform.ServerClient
     public class OutOfOffice { public bool IsOutOfOffice { get; set; } }
     public class User
     {
-        internal DwStore S;
+        internal DwStore FileStore;
         public string DBName { get; set; }
         public string Name { get; set; }
         public string DefaultWebBasket { get; set; }
         public string EMail { get; set; }
         public OutOfOffice OutOfOffice { get; set; } = new OutOfOffice();
-        public Task<DeserializedHttpResponse<User>> GetUserFromSelfRelationAsync() => DeserializedHttpResponse<User>.Run(() => S.UserInfo().User);
+        public Task<DeserializedHttpResponse<User>> GetUserFromSelfRelationAsync() => DeserializedHttpResponse<User>.Run(() => FileStore.UserInfo().User);
     }
     public class UserInfo
     {
@@ -92,7 +92,7 @@ namespace DocuWare.Platform.ServerClient
 
     public class FileCabinet
     {
-        internal DwStore S;
+        internal DwStore FileStore;
         public string Id { get; set; }
         public string Name { get; set; }
         public string Color { get; set; }
@@ -103,22 +103,22 @@ namespace DocuWare.Platform.ServerClient
         public string AssignedCabinetId { get; set; }
         public List<FileCabinetField> Fields { get; set; } = new List<FileCabinetField>();
 
-        public FileCabinet GetFileCabinetFromSelfRelation() => S.Cabinet(Id);
+        public FileCabinet GetFileCabinetFromSelfRelation() => FileStore.Cabinet(Id);
         public Task<DeserializedHttpResponse<FileCabinet>> GetFileCabinetFromSelfRelationAsync() => DeserializedHttpResponse<FileCabinet>.Run(GetFileCabinetFromSelfRelation);
-        public DialogInfos GetDialogInfosFromDialogsRelation() => S.Dialogs(Id, null);
-        public Task<DeserializedHttpResponse<DialogInfos>> GetDialogInfosFromDialogsRelationAsync() => DeserializedHttpResponse<DialogInfos>.Run(() => S.Dialogs(Id, null));
-        public Task<DeserializedHttpResponse<DialogInfos>> GetDialogInfosFromSearchesRelationAsync() => DeserializedHttpResponse<DialogInfos>.Run(() => S.Dialogs(Id, DialogTypes.Search));
-        public Task<DeserializedHttpResponse<DialogInfos>> GetDialogInfosFromStoresRelationAsync() => DeserializedHttpResponse<DialogInfos>.Run(() => S.Dialogs(Id, DialogTypes.Store));
-        public Task<DeserializedHttpResponse<DocumentsQueryResult>> GetDocumentsQueryResultFromDocumentsRelationAsync() => DeserializedHttpResponse<DocumentsQueryResult>.Run(() => S.Query(Id, null, 0, 500));
+        public DialogInfos GetDialogInfosFromDialogsRelation() => FileStore.Dialogs(Id, null);
+        public Task<DeserializedHttpResponse<DialogInfos>> GetDialogInfosFromDialogsRelationAsync() => DeserializedHttpResponse<DialogInfos>.Run(() => FileStore.Dialogs(Id, null));
+        public Task<DeserializedHttpResponse<DialogInfos>> GetDialogInfosFromSearchesRelationAsync() => DeserializedHttpResponse<DialogInfos>.Run(() => FileStore.Dialogs(Id, DialogTypes.Search));
+        public Task<DeserializedHttpResponse<DialogInfos>> GetDialogInfosFromStoresRelationAsync() => DeserializedHttpResponse<DialogInfos>.Run(() => FileStore.Dialogs(Id, DialogTypes.Store));
+        public Task<DeserializedHttpResponse<DocumentsQueryResult>> GetDocumentsQueryResultFromDocumentsRelationAsync() => DeserializedHttpResponse<DocumentsQueryResult>.Run(() => FileStore.Query(Id, null, 0, 500));
 
-        public Document UploadDocument(Document index, FileInfo[] files) => S.Store(Id, index, files.Select(f => new StoreFile(f.Name, null, File.ReadAllBytes(f.FullName))).ToList());
+        public Document UploadDocument(Document index, FileInfo[] files) => FileStore.Store(Id, index, files.Select(f => new StoreFile(f.Name, null, File.ReadAllBytes(f.FullName))).ToList());
         public Document ChunkUploadDocument(Document index, FileInfo file, int chunkSize) => UploadDocument(index, new[] { file });
-        public Document PostToAdvancedDocumentUploadRelationForDocument(string contentType, Stream stream) => S.StoreStream(Id, contentType, stream);
+        public Document PostToAdvancedDocumentUploadRelationForDocument(string contentType, Stream stream) => FileStore.StoreStream(Id, contentType, stream);
 
-        public DocumentsQueryResult PostToTransferRelationForDocumentsQueryResult(FileCabinetTransferInfo info) => S.Transfer(Id, info.SourceFileCabinetId, info.SourceDocId.Select(i => new Document { Id = i }).ToList(), info.KeepSource, false);
-        public DocumentsQueryResult PostToTransferRelationForDocumentsQueryResult(DocumentsTransferInfo info) => S.Transfer(Id, info.SourceFileCabinetId, info.Documents, info.KeepSource, true);
-        public Document PutToContentMergeOperationRelationForDocument(ContentMergeOperationInfo info) => S.Merge(Id, info);
-        public BatchUpdateIndexFieldsResult PostToBatchUpdateRelationForBatchUpdateIndexFieldsResult(BatchUpdateProcess p) => S.BatchUpdate(Id, ((BatchUpdateDocumentsSource)p.Source)?.Id, p.Data);
+        public DocumentsQueryResult PostToTransferRelationForDocumentsQueryResult(FileCabinetTransferInfo info) => FileStore.Transfer(Id, info.SourceFileCabinetId, info.SourceDocId.Select(i => new Document { Id = i }).ToList(), info.KeepSource, false);
+        public DocumentsQueryResult PostToTransferRelationForDocumentsQueryResult(DocumentsTransferInfo info) => FileStore.Transfer(Id, info.SourceFileCabinetId, info.Documents, info.KeepSource, true);
+        public Document PutToContentMergeOperationRelationForDocument(ContentMergeOperationInfo info) => FileStore.Merge(Id, info);
+        public BatchUpdateIndexFieldsResult PostToBatchUpdateRelationForBatchUpdateIndexFieldsResult(BatchUpdateProcess p) => FileStore.BatchUpdate(Id, ((BatchUpdateDocumentsSource)p.Source)?.Id, p.Data);
         public Task<DeserializedHttpResponse<BatchUpdateIndexFieldsResult>> PostToBatchUpdateRelationForBatchUpdateIndexFieldsResultAsync(BatchUpdateProcess p) => DeserializedHttpResponse<BatchUpdateIndexFieldsResult>.Run(() => PostToBatchUpdateRelationForBatchUpdateIndexFieldsResult(p));
     }
 
@@ -126,7 +126,7 @@ namespace DocuWare.Platform.ServerClient
 
     public class DialogInfo
     {
-        internal DwStore S;
+        internal DwStore FileStore;
         public string Id { get; set; }
         public string AssignedDialogId { get; set; }
         public string Color { get; set; }
@@ -136,36 +136,36 @@ namespace DocuWare.Platform.ServerClient
         public string StoreDocumentRelationLink { get; set; }
         public bool IsDefault { get; set; }
         public DialogTypes Type { get; set; }
-        public Dialog GetDialogFromSelfRelation() => S.Dialog(FileCabinetId, Id);
+        public Dialog GetDialogFromSelfRelation() => FileStore.Dialog(FileCabinetId, Id);
         public Task<DeserializedHttpResponse<Dialog>> GetDialogFromSelfRelationAsync() => DeserializedHttpResponse<Dialog>.Run(GetDialogFromSelfRelation);
         public Task<DeserializedHttpResponse<Document>> EasyUploadDocumentAsync(IFileUploadInfo[] files, Document index) => DeserializedHttpResponse<Document>.Run(() =>
-            S.Store(FileCabinetId, index, files.Select(f => { var m = new MemoryStream(); var s = f.CreateStream(); s.CopyTo(m); return new StoreFile(Uri.UnescapeDataString(f.Name), f.ContentType, m.ToArray()); }).ToList()));
+            FileStore.Store(FileCabinetId, index, files.Select(f => { var m = new MemoryStream(); var s = f.CreateStream(); s.CopyTo(m); return new StoreFile(Uri.UnescapeDataString(f.Name), f.ContentType, m.ToArray()); }).ToList()));
     }
 
     public class Dialog
     {
-        internal DwStore S;
+        internal DwStore FileStore;
         internal string Cab;
         public string DisplayName { get; set; }
         public List<DialogField> Fields { get; set; } = new List<DialogField>();
         public DialogQuery Query { get; set; }
         public string SelectListRelationLink { get; set; }
-        public DocumentsQueryResult GetDocumentsResult(DialogExpression e) => S.Query(Cab, e, 0, e?.Count ?? 0);
-        public Task<DeserializedHttpResponse<SelectListResult>> PostToSelectListRelationForSelectListResultAsync(SelectListExpression e) => DeserializedHttpResponse<SelectListResult>.Run(() => S.SelectList(Cab, e, e.Start));
+        public DocumentsQueryResult GetDocumentsResult(DialogExpression e) => FileStore.Query(Cab, e, 0, e?.Count ?? 0);
+        public Task<DeserializedHttpResponse<SelectListResult>> PostToSelectListRelationForSelectListResultAsync(SelectListExpression e) => DeserializedHttpResponse<SelectListResult>.Run(() => FileStore.SelectList(Cab, e, e.Start));
     }
 
     public class DialogQuery
     {
-        internal DwStore S;
+        internal DwStore FileStore;
         internal string Cab;
         public bool ForceRefresh { get; set; }
-        public DocumentsQueryResult PostToDialogExpressionRelationForDocumentsQueryResult(DialogExpression e) => S.Query(Cab, e, 0, e?.Count ?? 0);
+        public DocumentsQueryResult PostToDialogExpressionRelationForDocumentsQueryResult(DialogExpression e) => FileStore.Query(Cab, e, 0, e?.Count ?? 0);
         public Task<DeserializedHttpResponse<DocumentsQueryResult>> PostToDialogExpressionRelationForDocumentsQueryResultAsync(DialogExpression e) => DeserializedHttpResponse<DocumentsQueryResult>.Run(() => PostToDialogExpressionRelationForDocumentsQueryResult(e));
     }
 
     public class DialogField
     {
-        internal DwStore S;
+        internal DwStore FileStore;
         internal string Cab;
         public string DBFieldName { get; set; }
         public string DlgLabel { get; set; }
@@ -177,7 +177,7 @@ namespace DocuWare.Platform.ServerClient
         public SelectListResult PostToSimpleSelectListRelationForSelectListResult(SelectListExpression e)
         {
             if (string.IsNullOrEmpty(e.FieldName)) e.FieldName = DBFieldName;
-            return S.SelectList(Cab, e, e.Start);
+            return FileStore.SelectList(Cab, e, e.Start);
         }
     }
 
@@ -210,7 +210,7 @@ namespace DocuWare.Platform.ServerClient
 
     public class DocumentsQueryResult
     {
-        internal DwStore S;
+        internal DwStore FileStore;
         internal string Cab;
         internal DialogExpression Expr;
         internal int Start, PageSize;
@@ -221,15 +221,15 @@ namespace DocuWare.Platform.ServerClient
         public DateTime TimeStamp { get; set; }
         DocumentsQueryResult At(int start)
         {
-            if (S == null || start < 0 || (start >= Count.Value && start > 0)) throw new HttpClientRequestException(System.Net.HttpStatusCode.NotFound, "No such page of results.");
-            return S.Query(Cab, Expr, start, PageSize);
+            if (FileStore == null || start < 0 || (start >= Count.Value && start > 0)) throw new HttpClientRequestException(System.Net.HttpStatusCode.NotFound, "No such page of results.");
+            return FileStore.Query(Cab, Expr, start, PageSize);
         }
         public DocumentsQueryResult GetDocumentsQueryResultFromNextRelation() => At(Start + Items.Count);
         public Task<DeserializedHttpResponse<DocumentsQueryResult>> GetDocumentsQueryResultFromNextRelationAsync() => DeserializedHttpResponse<DocumentsQueryResult>.Run(GetDocumentsQueryResultFromNextRelation);
         public Task<DeserializedHttpResponse<DocumentsQueryResult>> GetDocumentsQueryResultFromPrevRelationAsync() => DeserializedHttpResponse<DocumentsQueryResult>.Run(() => At(Math.Max(0, Start - PageSize)));
         public Task<DeserializedHttpResponse<DocumentsQueryResult>> GetDocumentsQueryResultFromFirstRelationAsync() => DeserializedHttpResponse<DocumentsQueryResult>.Run(() => At(0));
         public Task<DeserializedHttpResponse<BatchUpdateIndexFieldsResult>> PostToBatchUpdateRelationForBatchUpdateIndexFieldsResultAsync(BatchUpdateProcessData d) => DeserializedHttpResponse<BatchUpdateIndexFieldsResult>.Run(() =>
-            S.BatchUpdate(Cab, S.Query(Cab, Expr, 0, 0).Items.Select(x => x.Id).ToList(), d));
+            FileStore.BatchUpdate(Cab, FileStore.Query(Cab, Expr, 0, 0).Items.Select(x => x.Id).ToList(), d));
     }
 
     public class DocumentFlags
@@ -301,7 +301,7 @@ namespace DocuWare.Platform.ServerClient
 
     public class Document
     {
-        internal DwStore S;
+        internal DwStore FileStore;
         internal string Cab;
         public int Id { get; set; }
         public string Title { get; set; }
@@ -325,16 +325,16 @@ namespace DocuWare.Platform.ServerClient
 
         public DocumentIndexField this[string fieldName] => Fields.FirstOrDefault(f => f.FieldName == fieldName);
 
-        public Document GetDocumentFromSelfRelation() => S.Document(Cab, Id);
+        public Document GetDocumentFromSelfRelation() => FileStore.Document(Cab, Id);
         public Task<DeserializedHttpResponse<Document>> GetDocumentFromSelfRelationAsync() => DeserializedHttpResponse<Document>.Run(GetDocumentFromSelfRelation);
-        public Document GetDocumentFromLatestVersionRelation() => S.LatestVersion(Cab, Id);
-        public string DeleteSelfRelation() { S.Delete(Cab, Id); return "Document deleted."; }
-        public DocumentIndexFields PutToFieldsRelationForDocumentIndexFields(DocumentIndexFields f) => S.UpdateFields(Cab, Id, f.Field);
+        public Document GetDocumentFromLatestVersionRelation() => FileStore.LatestVersion(Cab, Id);
+        public string DeleteSelfRelation() { FileStore.Delete(Cab, Id); return "Document deleted."; }
+        public DocumentIndexFields PutToFieldsRelationForDocumentIndexFields(DocumentIndexFields f) => FileStore.UpdateFields(Cab, Id, f.Field);
         public Task<DeserializedHttpResponse<DocumentIndexFields>> PutToFieldsRelationForDocumentIndexFieldsAsync(DocumentIndexFields f) => DeserializedHttpResponse<DocumentIndexFields>.Run(() => PutToFieldsRelationForDocumentIndexFields(f));
-        public Task<DeserializedHttpResponse<Stream>> PostToFileDownloadRelationForStreamAsync(FileDownload d) => S.Download(Cab, Id, d);
-        public Task<DeserializedHttpResponse<Stream>> GetStreamFromThumbnailRelationAsync() => DeserializedHttpResponse<Stream>.Run(() => { S.Document(Cab, Id); return DwStore.BlankPng(); });
-        public string PostToLockRelationForString(LockInfo info) => S.Lock(Cab, Id, info);
-        public string DeleteLockRelation() => S.Unlock(Cab, Id);
+        public Task<DeserializedHttpResponse<Stream>> PostToFileDownloadRelationForStreamAsync(FileDownload d) => FileStore.Download(Cab, Id, d);
+        public Task<DeserializedHttpResponse<Stream>> GetStreamFromThumbnailRelationAsync() => DeserializedHttpResponse<Stream>.Run(() => { FileStore.Document(Cab, Id); return DwStore.BlankPng(); });
+        public string PostToLockRelationForString(LockInfo info) => FileStore.Lock(Cab, Id, info);
+        public string DeleteLockRelation() => FileStore.Unlock(Cab, Id);
     }
 
     public class Link
@@ -357,7 +357,7 @@ namespace DocuWare.Platform.ServerClient
 
     public class Section
     {
-        internal DwStore S;
+        internal DwStore FileStore;
         internal string Cab;
         internal int DocId;
         public string Id { get; set; }
@@ -368,9 +368,9 @@ namespace DocuWare.Platform.ServerClient
         public int PageCount { get; set; }
         public Pages Pages { get; set; } = new Pages();
         public List<Link> Links { get; set; } = new List<Link>();
-        public Section GetSectionFromSelfRelation() => S.Document(Cab, DocId).Sections.FirstOrDefault(s => s.Id == Id) ?? throw new HttpClientRequestException(System.Net.HttpStatusCode.NotFound, "Section not found.");
+        public Section GetSectionFromSelfRelation() => FileStore.Document(Cab, DocId).Sections.FirstOrDefault(s => s.Id == Id) ?? throw new HttpClientRequestException(System.Net.HttpStatusCode.NotFound, "Section not found.");
         public Task<DeserializedHttpResponse<Section>> GetSectionFromSelfRelationAsync() => DeserializedHttpResponse<Section>.Run(GetSectionFromSelfRelation);
-        public Content.DocumentContent GetDocumentContentFromTextshotRelation() => S.TextShot(Cab, DocId, Id);
+        public Content.DocumentContent GetDocumentContentFromTextshotRelation() => FileStore.TextShot(Cab, DocId, Id);
     }
 
     public class Page
@@ -436,7 +436,7 @@ namespace DocuWare.Platform.ServerClient
 
     public class SelectListResult
     {
-        internal DwStore S;
+        internal DwStore FileStore;
         internal string Cab;
         internal SelectListExpression Expr;
         internal int Next;
@@ -445,7 +445,7 @@ namespace DocuWare.Platform.ServerClient
         public SelectListResult GetSelectListResultFromNextRelation()
         {
             if (NextRelationLink == null) throw new HttpClientRequestException(System.Net.HttpStatusCode.NotFound, "No further values.");
-            return S.SelectList(Cab, Expr, Next);
+            return FileStore.SelectList(Cab, Expr, Next);
         }
         public Task<DeserializedHttpResponse<SelectListResult>> GetSelectListResultFromNextRelationAsync() => DeserializedHttpResponse<SelectListResult>.Run(GetSelectListResultFromNextRelation);
     }

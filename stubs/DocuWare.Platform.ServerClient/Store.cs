@@ -63,7 +63,7 @@ namespace DocuWare.Platform.ServerClient
 
         Organization ToOrganization(OrganizationRecord o) => new Organization
         {
-            S = this, Id = o.Id, Name = o.Name, SelfRelationLink = "/Organizations/" + o.Id, FilecabinetsRelationLink = "/FileCabinets?orgid=" + o.Id,
+            FileStore = this, Id = o.Id, Name = o.Name, SelfRelationLink = "/Organizations/" + o.Id, FilecabinetsRelationLink = "/FileCabinets?orgid=" + o.Id,
             AdditionalInfo = new OrganizationAdditionalInfo { Administrator = o.Administrator, EMail = o.EMail, AddressLines = o.Address, CompanyNames = new List<string> { o.Name }, SystemNumber = o.Id, RuntimeVersion = Version }
         };
 
@@ -75,7 +75,7 @@ namespace DocuWare.Platform.ServerClient
             var u = Server().Users.FirstOrDefault(x => string.Equals(x.Name, user, StringComparison.OrdinalIgnoreCase)) ?? new UserRecord { Name = user };
             return new UserInfo
             {
-                User = new User { S = this, Name = u.Name, DBName = u.Name.ToUpperInvariant(), EMail = u.EMail, DefaultWebBasket = u.DefaultWebBasket },
+                User = new User { FileStore = this, Name = u.Name, DBName = u.Name.ToUpperInvariant(), EMail = u.EMail, DefaultWebBasket = u.DefaultWebBasket },
                 LoginInfo = new LoginInfo { PasswordExpireNotification = "", BookedLicense = DWProductTypes.FullVersion }
             };
         }
@@ -112,7 +112,7 @@ namespace DocuWare.Platform.ServerClient
         {
             var fc = new FileCabinet
             {
-                S = this, Id = c.Id, Name = c.Name, Color = c.Color ?? "", Default = c.Default, IsBasket = c.Basket, AssignedCabinetId = c.AssignedCabinetId, AddIndexEntriesInUpperCase = c.UpperCase,
+                FileStore = this, Id = c.Id, Name = c.Name, Color = c.Color ?? "", Default = c.Default, IsBasket = c.Basket, AssignedCabinetId = c.AssignedCabinetId, AddIndexEntriesInUpperCase = c.UpperCase,
                 Fields = c.Fields.Select(f => new FileCabinetField
                 {
                     DBFieldName = f.Name, DisplayName = f.Label ?? f.Name, DWFieldType = f.Type, Length = f.Length, Precision = f.Precision, NotEmpty = f.NotEmpty,
@@ -128,7 +128,7 @@ namespace DocuWare.Platform.ServerClient
 
         DialogInfo ToDialogInfo(CabinetRecord c, DialogRecord d) => new DialogInfo
         {
-            S = this, Id = d.Id, Type = d.Type, DisplayName = d.Name, IsDefault = d.Default, Color = d.Color ?? "", AssignedDialogId = d.AssignedDialogId,
+            FileStore = this, Id = d.Id, Type = d.Type, DisplayName = d.Name, IsDefault = d.Default, Color = d.Color ?? "", AssignedDialogId = d.AssignedDialogId,
             FileCabinetId = c.Id, FileCabinetName = c.Name, StoreDocumentRelationLink = d.Type == DialogTypes.Store ? $"/FileCabinets/{c.Id}/Documents?storeDialogId={d.Id}" : null
         };
 
@@ -145,14 +145,14 @@ namespace DocuWare.Platform.ServerClient
             var fields = d.Fields.Count > 0 ? d.Fields : c.Fields.Select(f => new DialogFieldRecord { Name = f.Name }).ToList();
             return new Dialog
             {
-                S = this, Cab = c.Id, DisplayName = d.Name, SelectListRelationLink = $"/FileCabinets/{c.Id}/Dialogs/{d.Id}/SelectList",
-                Query = d.Type == DialogTypes.Store ? null : new DialogQuery { S = this, Cab = c.Id },
+                FileStore = this, Cab = c.Id, DisplayName = d.Name, SelectListRelationLink = $"/FileCabinets/{c.Id}/Dialogs/{d.Id}/SelectList",
+                Query = d.Type == DialogTypes.Store ? null : new DialogQuery { FileStore = this, Cab = c.Id },
                 Fields = fields.Select(f =>
                 {
                     var cf = c.Fields.FirstOrDefault(x => x.Name == f.Name);
                     return new DialogField
                     {
-                        S = this, Cab = c.Id, DBFieldName = f.Name, DlgLabel = f.Label ?? cf?.Label ?? f.Name, DWFieldType = TypeOf(c, f.Name) ?? DWFieldType.Text,
+                        FileStore = this, Cab = c.Id, DBFieldName = f.Name, DlgLabel = f.Label ?? cf?.Label ?? f.Name, DWFieldType = TypeOf(c, f.Name) ?? DWFieldType.Text,
                         Length = cf?.Length ?? 0, ReadOnly = f.ReadOnly, SelectListOnly = f.SelectListOnly, Visible = !f.Hidden
                     };
                 }).ToList()
@@ -259,7 +259,7 @@ namespace DocuWare.Platform.ServerClient
             string self = $"/FileCabinets/{c.Id}/Documents/{d.Id}";
             var doc = new Document
             {
-                S = this, Cab = c.Id, Id = d.Id, CreatedAt = d.Created, CreatedAtSpecified = true, LastModified = d.Modified, LastModifiedSpecified = true,
+                FileStore = this, Cab = c.Id, Id = d.Id, CreatedAt = d.Created, CreatedAtSpecified = true, LastModified = d.Modified, LastModifiedSpecified = true,
                 SelfRelationLink = self, FileDownloadRelationLink = self + "/FileDownload", IntellixTrust = d.Intellix,
                 Version = new DocumentVersion { Major = int.Parse((d.Version ?? "1").Split('.')[0]), Minor = (d.Version ?? "").Contains('.') ? int.Parse(d.Version.Split('.')[1]) : 0 }
             };
@@ -270,7 +270,7 @@ namespace DocuWare.Platform.ServerClient
                 string path = Path.Combine(c.Folder, s.File);
                 var sec = new Section
                 {
-                    S = this, Cab = c.Id, DocId = d.Id, Id = $"{d.Id}-{n++}", ContentType = s.ContentType ?? ContentTypeOf(s.File), OriginalFileName = s.Name ?? s.File,
+                    FileStore = this, Cab = c.Id, DocId = d.Id, Id = $"{d.Id}-{n++}", ContentType = s.ContentType ?? ContentTypeOf(s.File), OriginalFileName = s.Name ?? s.File,
                     FileSize = File.Exists(path) ? new FileInfo(path).Length : 0, ContentModified = File.Exists(path) ? File.GetLastWriteTime(path) : d.Modified, PageCount = s.Pages,
                     Links = new List<Link> { new Link { rel = "content", href = $"{self}/Sections/{d.Id}-{n - 1}/Data" } }
                 };
@@ -317,7 +317,7 @@ namespace DocuWare.Platform.ServerClient
             bool more = start + page.Count < hits.Count;
             return new DocumentsQueryResult
             {
-                S = this, Cab = c.Id, Expr = e, Start = start, PageSize = count, Items = page, Title = c.Name, TimeStamp = DateTime.Now,
+                FileStore = this, Cab = c.Id, Expr = e, Start = start, PageSize = count, Items = page, Title = c.Name, TimeStamp = DateTime.Now,
                 Count = new QueryCount { Value = hits.Count, HasMore = more },
                 NextRelationLink = more ? $"/FileCabinets/{c.Id}/Query/Results?start={start + page.Count}&count={count}" : null
             };
@@ -355,7 +355,7 @@ namespace DocuWare.Platform.ServerClient
                 }
                 catch (HttpClientRequestException e)
                 {
-                    r.Item.Add(new BatchUpdateResultItem { Document = new Document { S = this, Cab = c.Id, Id = id, Title = File.Exists(DocFile(c, id)) ? ToDocument(c, Load(c, id)).Title : null }, ErrorMessage = e.Message });
+                    r.Item.Add(new BatchUpdateResultItem { Document = new Document { FileStore = this, Cab = c.Id, Id = id, Title = File.Exists(DocFile(c, id)) ? ToDocument(c, Load(c, id)).Title : null }, ErrorMessage = e.Message });
                     if (data.BreakOnError) break;
                 }
             }
@@ -501,7 +501,7 @@ namespace DocuWare.Platform.ServerClient
                 if (!keepSource) DeleteRecord(from, src);
                 items.Add(ToDocument(to, d));
             }
-            return new DocumentsQueryResult { S = this, Cab = to.Id, Items = items, Count = new QueryCount { Value = items.Count } };
+            return new DocumentsQueryResult { FileStore = this, Cab = to.Id, Items = items, Count = new QueryCount { Value = items.Count } };
         }
 
         /// <summary>Joins documents into the first: clip keeps each file as a section, staple joins PDF files into one (other files stay sections). The others are removed.</summary>
@@ -637,7 +637,7 @@ namespace DocuWare.Platform.ServerClient
             if (e.Limit > 0) list = list.Take(e.Limit).ToList();
             var page = e.Count > 0 ? list.Skip(start).Take(e.Count).ToList() : list.Skip(start).ToList();
             bool more = start + page.Count < list.Count;
-            return new SelectListResult { S = this, Cab = c.Id, Expr = e, Next = start + page.Count, Value = page, NextRelationLink = more ? $"/FileCabinets/{c.Id}/SelectList?start={start + page.Count}" : null };
+            return new SelectListResult { FileStore = this, Cab = c.Id, Expr = e, Next = start + page.Count, Value = page, NextRelationLink = more ? $"/FileCabinets/{c.Id}/SelectList?start={start + page.Count}" : null };
         }
 
         public static Stream BlankPng() => new MemoryStream(Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC"));
