@@ -532,6 +532,7 @@ namespace DocuWare.Platform.ServerClient
             var c = Cab(cabId);
             var d = Load(c, id);
             if (d.NextVersion != 0) throw Fail(HttpStatusCode.BadRequest, $"Document {id} is not the latest version.");
+            CheckLock(d);
             if (!string.IsNullOrEmpty(d.CheckedOutBy) && d.CheckedOutBy != user) throw Fail(HttpStatusCode.Conflict, $"Document {id} is checked out by {d.CheckedOutBy}.");
             d.CheckedOutBy = user;
             Save(c, d);

@@ -111,12 +111,16 @@ namespace LorriTo.Tests
             int id = Assert.Single(Docs());
 
             // The file changes after it was copied.
-            var comp = Translate.FromXmlFile<CompanionInfo>(Companion(file));
-            comp.LastCopied = DateTime.Now.AddHours(-1);
-            ImportJob.SetFileReadonly(Companion(file), false);
-            Translate.ToXmlFile(comp, Companion(file), true);
-            File.WriteAllText(file, "second");
-            File.SetLastWriteTime(file, DateTime.Now.AddMinutes(-1));
+            void Change(string text)
+            {
+                var comp = Translate.FromXmlFile<CompanionInfo>(Companion(file));
+                comp.LastCopied = DateTime.Now.AddHours(-1);
+                ImportJob.SetFileReadonly(Companion(file), false);
+                Translate.ToXmlFile(comp, Companion(file), true);
+                File.WriteAllText(file, text);
+                File.SetLastWriteTime(file, DateTime.Now.AddMinutes(-1));
+            }
+            Change("second");
 
             ImportResult ir = job.Import(conn, CancellationToken.None, -1, MessageSource.Service);
 
@@ -127,6 +131,14 @@ namespace LorriTo.Tests
             Assert.Equal(new List<int> { latest.Id }, Docs());
             Assert.True(Translate.FromXmlFile<CompanionInfo>(Companion(file)).LastCopied > DateTime.Now.AddMinutes(-1));
             Assert.Equal(latest.Id, ((Document)conn.GetFromDocumentForDocumentAsync(id, Cab).Result).GetDocumentFromLatestVersionRelation().Id);
+
+            // With delete-after-upload on, a change to a document another user has locked is skipped and the file kept.
+            job.DeleteAfterUpload = true;
+            store.Lock(Cab, latest.Id, "other", TimeSpan.FromHours(1));
+            Change("third");
+            ir = job.Import(conn, CancellationToken.None, -1, MessageSource.Service);
+            Assert.Equal(1, ir.SkipCount);
+            Assert.Equal("third", File.ReadAllText(file));
         }
 
         /// <summary>

@@ -750,9 +750,8 @@ namespace LorriTo.REST.RC.Models.Import
                                             $"{RootDirectory}{Path.DirectorySeparatorChar}{filepath}",
                                             fields, conn, cab, logto);
                     }
-                    // Deletion happens even when UploadDocument returned false for a locked
-                    // document.
-                    if (DeleteAfterUpload)
+                    // A file skipped for a locked document is kept for the next pass.
+                    if (DeleteAfterUpload && uploaded)
                     {
                         File.Delete($"{RootDirectory}{Path.DirectorySeparatorChar}{filepath}");
                         if (UploadCompanionCsv)
