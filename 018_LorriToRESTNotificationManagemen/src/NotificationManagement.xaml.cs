@@ -668,6 +668,7 @@ namespace LorriTo.REST.NotificationManagement
                     TreeViewItem stvi = new TreeViewItem();
                     stvi.Header = jsp;
                     mailJobTvi.Items.Add(stvi);
+                    stvi.IsSelected = true;
                 }
                 else
                 {
@@ -717,6 +718,7 @@ namespace LorriTo.REST.NotificationManagement
                     TreeViewItem stvi = new TreeViewItem();
                     stvi.Header = jsp;
                     usersTvi.Items.Add(stvi);
+                    stvi.IsSelected = true;
                 }
                 else {
 
@@ -767,6 +769,7 @@ namespace LorriTo.REST.NotificationManagement
                     TreeViewItem stvi = new TreeViewItem();
                     stvi.Header = gsp;
                     groupsTvi.Items.Add(stvi);
+                    stvi.IsSelected = true;
                 }
                 else
                 {
@@ -815,6 +818,7 @@ namespace LorriTo.REST.NotificationManagement
                     TreeViewItem stvi = new TreeViewItem();
                     stvi.Header = ssp;
                     mailServerTvi.Items.Add(stvi);
+                    stvi.IsSelected = true;
                 }
                 else
                 {
@@ -862,6 +866,7 @@ namespace LorriTo.REST.NotificationManagement
                     TreeViewItem stvi = new TreeViewItem();
                     stvi.Header = isp;
                     integrationTvi.Items.Add(stvi);
+                    stvi.IsSelected = true;
                 }
                 else {
 
