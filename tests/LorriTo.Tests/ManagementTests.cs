@@ -35,11 +35,8 @@ namespace LorriTo.Tests
                 var cab = store.Cabinet("Invoices", "DOCTYPE", "STATUS", "NOTES:Memo");
                 var search = store.Dialog(cab, DW.DialogTypes.Search);
                 var result = store.Dialog(cab, DW.DialogTypes.ResultList);
-                var connection = new Connection
-                {
-                    Name = "Local", Uri = "http://localhost", UserName = "admin", Password = new SecurityString("secret".ConvertToSecureString()),
-                    Proxy = new ConnectionProxy { Password = new SecurityString(string.Empty.ConvertToSecureString()) }
-                };
+                // A saved connection without proxy settings.
+                var connection = new Connection { Name = "Local", Uri = "http://localhost", UserName = "admin", Password = new SecurityString("secret".ConvertToSecureString()) };
                 var task = new ClassificationTask
                 {
                     Id = "task-1", Name = "Doc types", Cabinet = new FileCabinet { Id = cab }, SearchDialogId = search, ResultDialogId = result,

@@ -520,13 +520,15 @@ namespace LorriTo.Workflows.Classification.Management
                     return;
                 }
 
-                // This assumes every saved connection carries a Proxy object; Onconnect checks for
-                // null but this handler does not.
-                Agent.Proxy.IsEnabled = connection.Proxy.IsEnabled;
-                Agent.Proxy.UseDefaultProxy = connection.Proxy.UseDefaultProxy;
-                Agent.Proxy.UseDefaultCredentials = connection.Proxy.UseDefaultCredentials;
-                Agent.Proxy.ProxyUri = string.IsNullOrWhiteSpace(connection.Proxy.ProxyUri) ? null : new Uri(connection.Proxy.ProxyUri);
-                Agent.Proxy.Credentials = new Accomplice.Security.ProxyCredential(connection.Proxy.UserName, connection.Proxy.Password.GetDecryptedValue(), connection.Proxy.Domain);
+                // As in Onconnect, a connection without a proxy leaves the agent's proxy as it was.
+                if (connection.Proxy is object)
+                {
+                    Agent.Proxy.IsEnabled = connection.Proxy.IsEnabled;
+                    Agent.Proxy.UseDefaultProxy = connection.Proxy.UseDefaultProxy;
+                    Agent.Proxy.UseDefaultCredentials = connection.Proxy.UseDefaultCredentials;
+                    Agent.Proxy.ProxyUri = string.IsNullOrWhiteSpace(connection.Proxy.ProxyUri) ? null : new Uri(connection.Proxy.ProxyUri);
+                    Agent.Proxy.Credentials = new Accomplice.Security.ProxyCredential(connection.Proxy.UserName, connection.Proxy.Password.GetDecryptedValue(), connection.Proxy.Domain);
+                }
 
                 var result =
                     await Agent.ConnectAsync(new Accomplice.Security.ServiceHost(new Uri(connection.Uri), "docuware-connector"),
