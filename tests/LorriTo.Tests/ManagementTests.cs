@@ -31,7 +31,8 @@ namespace LorriTo.Tests
             var backup = File.Exists(path) ? File.ReadAllBytes(path) : null;
             using (var store = new TestStore())
             {
-                store.User("admin", "secret").Organization("Org");
+                // The task's organization is not the first one.
+                store.User("admin", "secret").Organization("Org").Organization("Second", "2");
                 var cab = store.Cabinet("Invoices", "DOCTYPE", "STATUS", "NOTES:Memo");
                 var search = store.Dialog(cab, DW.DialogTypes.Search);
                 var result = store.Dialog(cab, DW.DialogTypes.ResultList);
@@ -39,7 +40,7 @@ namespace LorriTo.Tests
                 var connection = new Connection { Name = "Local", Uri = "http://localhost", UserName = "admin", Password = new SecurityString("secret".ConvertToSecureString()) };
                 var task = new ClassificationTask
                 {
-                    Id = "task-1", Name = "Doc types", Cabinet = new FileCabinet { Id = cab }, SearchDialogId = search, ResultDialogId = result,
+                    Id = "task-1", Name = "Doc types", OrganizationId = "2", Cabinet = new FileCabinet { Id = cab }, SearchDialogId = search, ResultDialogId = result,
                     QueryExpression = new QueryExpression { Conditions = { QueryCondition.Create("STATUS", "New") } }
                 };
                 var settings = new ClassificationSettings();
@@ -105,6 +106,7 @@ namespace LorriTo.Tests
                     var saved = Translate.FromXmlFile<ClassificationSettings>(path);
                     var t = saved.Tasks.Single();
                     Assert.Equal(connection.ConnectionId, t.ConnectionId);
+                    Assert.Equal("2", t.OrganizationId);
                     Assert.Equal("secret", saved.Connections.First().Password.GetDecryptedValue());
                     Assert.Equal(cab, t.Cabinet.Id);
                     Assert.Equal(search, t.SearchDialogId);

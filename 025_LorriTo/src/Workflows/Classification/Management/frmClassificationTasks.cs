@@ -253,9 +253,9 @@ namespace LorriTo.Workflows.Classification.Management
 
         /// <summary>
         /// Fills the organization combo after a successful login. When the task has no
-        /// OrganizationId, "1" is used for the lookup. The list is always reselected to its first
-        /// entry. That selection fires cmbOrganizations_SelectedIndexChanged, which loads the
-        /// cabinets and restores the saved cabinet.
+        /// OrganizationId, "1" is used for the lookup. The list is reselected to that organization,
+        /// or to its first entry. That selection fires cmbOrganizations_SelectedIndexChanged, which
+        /// loads the cabinets and restores the saved cabinet.
         /// </summary>
         private async void OnAuthenticated()
         {
@@ -272,15 +272,19 @@ namespace LorriTo.Workflows.Classification.Management
 
             if (orgs is object)
             {
+                // The list is bound without a selection, so only the selection below loads the
+                // cabinets; two loads at once would fill the field lists twice.
+                this.cmbOrganizations.SelectedIndexChanged -= this.cmbOrganizations_SelectedIndexChanged;
                 this.cmbOrganizations.DataSource = orgs;
+                this.cmbOrganizations.SelectedIndex = -1;
+                this.cmbOrganizations.SelectedIndexChanged += this.cmbOrganizations_SelectedIndexChanged;
             }
             if (orgs.Count > 0)
             {
 
-                // The first organization is chosen even when the task saved a different one. The
-                // saved OrganizationId is overwritten by OnOrganizationSelectionMade with whatever
-                // becomes selected.
-                this.cmbOrganizations.SelectedItem = orgs[0];
+                // The organization fetched above is chosen, or the first one when it was not
+                // found. OnOrganizationSelectionMade stores the selected one in the task.
+                this.cmbOrganizations.SelectedItem = orgs.FirstOrDefault(o => o.Id == org?.Id) ?? orgs[0];
             }
             else
             {
