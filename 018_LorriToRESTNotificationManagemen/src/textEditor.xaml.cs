@@ -281,7 +281,7 @@ namespace LorriTo.REST.NotificationManagement
             {
                 missingDoc.Visibility = (on) ? Visibility.Visible : Visibility.Collapsed;
 
-                if (IsDocumentWritable)
+                if (IsDocumentWritable && on == false)
                 {
                     //Remove that field.
                     doc.body.innerHTML = doc.body.innerHTML.Replace("&lt;MISSINGDOCUMENT/&gt;", "");
