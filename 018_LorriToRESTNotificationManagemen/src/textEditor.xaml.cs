@@ -226,11 +226,12 @@ namespace LorriTo.REST.NotificationManagement
         {
             fileCabinet.Visibility = (on) ? Visibility.Visible : Visibility.Collapsed;
 
-            foreach (string field in fields)
+            if (on == false)
             {
-                // String.Replace returns a new string, and the result here is not assigned back to
-                // the body, so the document text is left as it was.
-                doc.body.innerHTML.Replace("&nbsp;&lt;DWFIELD&gt;" + field + "&lt;/DWFIELD&gt;&nbsp", "");
+                foreach (string field in fields)
+                {
+                    doc.body.innerHTML = doc.body.innerHTML.Replace("&nbsp;&lt;DWFIELD&gt;" + field + "&lt;/DWFIELD&gt;&nbsp", "");
+                }
             }
         }
 
