@@ -243,14 +243,14 @@ namespace LorriTo.REST.NotificationManagement
         {
             allowedField = field;
 
-            if (IsDocumentWritable)
+            // Without a restriction (null) every field stays.
+            if (IsDocumentWritable && field is object)
             {
                 foreach (string field2 in fields)
                 {
                     if (field2 != field)
                     {
-                        // As above, the replaced string is not written back to innerHTML.
-                        doc.body.innerHTML.Replace("&nbsp;&lt;DWFIELD&gt;" + field2 + "&lt;/DWFIELD&gt;&nbsp", "");
+                        doc.body.innerHTML = doc.body.innerHTML.Replace("&nbsp;&lt;DWFIELD&gt;" + field2 + "&lt;/DWFIELD&gt;&nbsp", "");
                     }
                 }
             }
