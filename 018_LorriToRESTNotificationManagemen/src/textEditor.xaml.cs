@@ -116,9 +116,8 @@ namespace LorriTo.REST.NotificationManagement
             // fonts.
             for (int i = 0; i < fonts.Count - 1; i++)
             {
-                // The comparison checks only that the left font has a name for the current culture
-                // before reading the right font's name by that same key.
-                if (fonts[i].FamilyNames.Keys.Contains(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag)) && fonts[i].FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag)].CompareTo(fonts[i + 1].FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag)]) > 0)
+                // Only two fonts that both have a name for the current culture are compared.
+                if (fonts[i].FamilyNames.Keys.Contains(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag)) && fonts[i + 1].FamilyNames.Keys.Contains(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag)) && fonts[i].FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag)].CompareTo(fonts[i + 1].FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag)]) > 0)
                 {
                     FontFamily temp = fonts[i + 1];
                     fonts[i + 1] = fonts[i];
