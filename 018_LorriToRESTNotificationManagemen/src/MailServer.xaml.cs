@@ -432,15 +432,17 @@ namespace LorriTo.REST.NotificationManagement
             // stripped below.
             if(!Int32.TryParse(smtpPortBox.Text, out temp))
             {
-                // Removes the character before the caret, taken to be the one just typed. The
-                // handler is detached so the edit does not re-enter it. Example: "25a" with the
-                // caret at 3 becomes "25" with the caret at 2.
+                // Removes every character that is not a digit (typed or pasted), or else the
+                // character before the caret, taken to be the one just typed. The handler is
+                // detached so the edit does not re-enter it. Example: "25a" with the caret at 3
+                // becomes "25" with the caret at 2.
                 if(smtpPortBox.Text.Length > 1) //only remove the last character if invalid
                 {
                     smtpPortBox.TextChanged -= new System.Windows.Controls.TextChangedEventHandler(this.smtpPortBox_TextChanged);
                     int i = smtpPortBox.SelectionStart - 1;
-                    smtpPortBox.Text = smtpPortBox.Text.Remove(smtpPortBox.SelectionStart - 1, 1);
-                    smtpPortBox.Select(i, 0);
+                    string digits = new string(smtpPortBox.Text.Where(char.IsDigit).ToArray());
+                    smtpPortBox.Text = digits.Length < smtpPortBox.Text.Length ? digits : smtpPortBox.Text.Remove(smtpPortBox.SelectionStart - 1, 1);
+                    smtpPortBox.Select(Math.Min(i, smtpPortBox.Text.Length), 0);
                     smtpPortBox.TextChanged += new System.Windows.Controls.TextChangedEventHandler(this.smtpPortBox_TextChanged);
                 }
                 else //clear the screen (starting over on error subsequent error to clean stop part of cycle resetting the text again)

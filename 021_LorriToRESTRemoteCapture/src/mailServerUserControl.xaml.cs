@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -219,9 +220,9 @@ namespace LorriTo.REST.RemoteCapture
         }
 
         /// <summary>
-        /// The handler is detached while it edits Text so its own change does not re-enter it. The
-        /// character before the caret is removed. For example, "80a" with the caret at 3 becomes
-        /// "80" with the caret at 2.
+        /// The handler is detached while it edits Text so its own change does not re-enter it. Every
+        /// character that is not a digit (typed or pasted) is removed, or else the character before
+        /// the caret. For example, "80a" with the caret at 3 becomes "80" with the caret at 2.
         /// </summary>
         private void numericTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
@@ -234,8 +235,9 @@ namespace LorriTo.REST.RemoteCapture
                 {
                     tb.TextChanged -= new TextChangedEventHandler(numericTextBox_TextChanged);
                     int cursorPos = tb.SelectionStart - 1;
-                    tb.Text = tb.Text.Remove(tb.SelectionStart - 1, 1);
-                    tb.Select(cursorPos, 0);
+                    string digits = new string(tb.Text.Where(char.IsDigit).ToArray());
+                    tb.Text = digits.Length < tb.Text.Length ? digits : tb.Text.Remove(tb.SelectionStart - 1, 1);
+                    tb.Select(Math.Min(cursorPos, tb.Text.Length), 0);
                     tb.TextChanged += new TextChangedEventHandler(numericTextBox_TextChanged);
                 }
                 else
