@@ -59,9 +59,10 @@ namespace LorriTo.Accomplice.RESTAgent.Organizations.FileCabinets.Documents
                                              api_response.StatusCode.ToString());
                     }
 
-                // The buffer is sized from FileSize, not from the response. Longer content is cut
-                // off, and shorter content leaves zeros at the end of the buffer.
-                var contents = new byte[Section.FileSize];
+                // The buffer is sized from the response, which may differ from the cached FileSize
+                // (for example after UpdateRawSectionData); FileSize only stands in when the
+                // response gives no length.
+                var contents = new byte[api_response.Content.Headers.ContentLength ?? Section.FileSize];
 
                 using (var stream = api_response.Content.ReadAsStreamAsync().Result)
                     {
